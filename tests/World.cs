@@ -1,0 +1,34 @@
+// Test helper: a fresh world per test, with a temporary save folder and the example's scenes.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "nnm-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveDir);
+        Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", "English");
+        Environment.SetEnvironmentVariable("APP42_STORAGE_DIR", Path.Combine(saveDir, "app42"));
+        Headless.Reset();
+        Headless.Seed(7);
+        Scenes.RegisterAll();
+    }
+
+    /// <summary>A restart of the game: the world is emptied and the save folder kept.</summary>
+    protected void Restart()
+    {
+        Headless.Reset();
+    }
+
+    public void Dispose()
+    {
+        Headless.Reset();
+        if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
+    }
+}
