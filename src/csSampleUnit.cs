@@ -100,7 +100,7 @@ public class csSampleUnit : MonoBehaviour
 		// 상대에게 피해를 입힌다.
 		csSampleGrid.Inst.GridUnits[locNum].Damage(a, statSc.IsIgnoreDef);
 		
-		// Damage can kill the target, and Death nulls its cell in csGrid, so the cell is checked
+		// Damage can kill the target, and Death nulls its cell in csSampleGrid, so the cell is checked
 		// again before the status effects touch it.
 		if( !csSampleGrid.Inst.GridUnits[locNum] ) return;
 		csSampleGrid.Inst.GridUnits[locNum].armorPenetQuant = 0;
@@ -407,7 +407,7 @@ public class csSampleUnit : MonoBehaviour
 		unitState = UNITSTATE1.DEATH;		
 		
 		// 가비지 컬렉터 부하를 높이지 않고 Grid에서 Null처리만 해준다.
-		csGrid.Inst.GridUnits[loc] = null;
+		csSampleGrid.Inst.GridUnits[loc] = null;
 		
 		switch (tag)
 		{

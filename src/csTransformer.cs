@@ -6,6 +6,8 @@ using System.Collections;
 /// </summary>
 public class csTransformer : MonoBehaviour
 {
+    public enum TRANS { UNIT = -1, WEAPON = 1 }
+
     [SerializeField]
     UISprite[] objSprs;
     [SerializeField]

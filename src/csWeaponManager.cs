@@ -60,7 +60,7 @@ public class csWeaponManager : MonoBehaviour {
 				// instead. No gold or lucky item is spent and the level stays put.
 				if( mercSc.CasheMrcTmplt.GetWeaponLevel( ) == star*10 ) {
 					mercSc.TransformerBox.PreSetWeapon( id, star, stats, blessedORcurced );
-					mercSc.TransformerBox.SetState( (int) csTransformerBox.TRANS.WEAPON );
+					mercSc.TransformerBox.SetState( (int) csTransformer.TRANS.WEAPON );
 					mercSc.TransformerBox.SetWeaponSprite( sprite, sprite+10 );
 					mercSc.TransformerBox.SetValue( csData.Inst.GetWeaponValue( star-1 ) );
 					mercSc.TransformerBox.SetActive( true );

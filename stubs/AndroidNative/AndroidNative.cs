@@ -109,3 +109,126 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
     public void ShowAchievementsUI() { AN.Record("achievements UI"); }
     public void ShowLeaderBoardsUI() { AN.Record("leaderboards UI"); }
 }
+
+// ---------- ads and analytics ----------
+public enum GADBannerSize { BANNER }
+
+public class GoogleMobileAdBanner
+{
+    public int id;
+    public bool IsVisible = true;
+    public void Show() { IsVisible = true; AN.Record("banner shown"); }
+    public void Hide() { IsVisible = false; AN.Record("banner hidden"); }
+}
+
+/// <summary>Banners show and hide; an interstitial closes as soon as it is shown.</summary>
+public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
+{
+    public event Action OnInterstitialClosed;
+    public readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
+    bool interstitialLoaded;
+    public void Init(string adUnitId) { }
+    public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
+    {
+        var b = new GoogleMobileAdBanner { id = banners.Count + 1 };
+        banners.Add(b);
+        AN.Record("banner created");
+        return b;
+    }
+    public void DestroyBanner(int id) { banners.RemoveAll(b => b.id == id); }
+    public void LoadInterstitialAd() { interstitialLoaded = true; }
+    public void ShowInterstitialAd()
+    {
+        if (!interstitialLoaded) return;
+        interstitialLoaded = false;
+        AN.Record("interstitial");
+        OnInterstitialClosed?.Invoke();
+    }
+}
+
+public class AndroidGoogleAnalytics : SA_Singleton<AndroidGoogleAnalytics>
+{
+    public void StartTracking() { }
+    public void SendView(string view) { AN.Record("view " + view); }
+    public void SendEvent(string category, string action, string label, long value, string key, string keyValue)
+    {
+        AN.Record("event " + category + " " + action + " " + label + " " + value + " " + key + " " + keyValue);
+    }
+}
+
+// ---------- dialogs, share, utility ----------
+public enum AndroidDialogResult { RATED, REMIND, DECLINED }
+
+/// <summary>Keeps its ActionComplete until the host answers it (Answer).</summary>
+public class AndroidRateUsPopUp : MonoBehaviour
+{
+    public event Action<AndroidDialogResult> ActionComplete;
+    public static AndroidRateUsPopUp Create(string title, string message, string url)
+    {
+        AN.Record("rate popup " + title);
+        var popup = new GameObject("AndroidRateUsPopUp").AddComponent<AndroidRateUsPopUp>();
+        DontDestroyOnLoad(popup);
+        return popup;
+    }
+    /// <summary>Host-facing: the player's answer.</summary>
+    public void Answer(AndroidDialogResult result)
+    {
+        ActionComplete?.Invoke(result);
+        Destroy(gameObject);
+    }
+}
+
+public static class AndroidSocialGate
+{
+    public static void StartShareIntent(string caption, string message) { AN.Record("share " + message); }
+}
+
+public static class AndroidToast
+{
+    public static void ShowToastNotification(string text, int duration) { AN.Record("toast " + text); }
+}
+
+public static class AndroidNativeUtility
+{
+    public static void ShowPreloader(string title, string message) { AN.Record("preloader " + title); }
+    public static void HidePreloader() { }
+}
+
+public enum AN_PlusBtnSize { SIZE_STANDARD }
+public enum AN_PlusBtnAnnotation { ANNOTATION_BUBBLE }
+
+public class AN_PlusButton
+{
+    public bool IsShowed;
+    public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation) { }
+    public void SetGravity(TextAnchor anchor) { }
+    public void Show() { IsShowed = true; AN.Record("+1 shown"); }
+    public void Hide() { IsShowed = false; AN.Record("+1 hidden"); }
+}
+
+// ---------- push and Twitter ----------
+/// <summary>The host delivers a notification with Deliver.</summary>
+public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
+{
+    public static event Action<string, Dictionary<string, object>, bool> ActionGameThriveNotificationReceived;
+    public void InitOneSignalNotifications() { }
+    /// <summary>Host-facing: a notification arrives.</summary>
+    public static void Deliver(string message, Dictionary<string, object> data, bool isActive)
+    {
+        ActionGameThriveNotificationReceived?.Invoke(message, data, isActive);
+    }
+}
+
+public class TWResult
+{
+    public bool IsSucceeded;
+}
+
+/// <summary>The host completes a post with CompletePost.</summary>
+public class AndroidTwitterManager : SA_Singleton<AndroidTwitterManager>
+{
+    public event Action<TWResult> OnPostingCompleteAction;
+    public void Init() { }
+    /// <summary>Host-facing: the post that the player made finishes.</summary>
+    public void CompletePost(bool succeeded) { OnPostingCompleteAction?.Invoke(new TWResult { IsSucceeded = succeeded }); }
+}

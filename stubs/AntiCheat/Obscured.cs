@@ -12,6 +12,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredInt operator ++(ObscuredInt o) { return o.value + 1; }
         public static ObscuredInt operator --(ObscuredInt o) { return o.value - 1; }
         public override string ToString() { return value.ToString(); }
+        public string ToString(string format) { return value.ToString(format); }
     }
 
     public struct ObscuredFloat

@@ -123,17 +123,23 @@ namespace UnityEngine
         public string text;
     }
     public class Font : Object { }
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+    }
 
+    /// <summary>Plays nothing aloud: a clip counts as playing for its length, or until stopped when looping.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; Headless.Record("play " + (clip ? clip.name : "")); }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        bool playing;
+        float startedAt;
+        public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); } }
+        public void Play() { playing = true; startedAt = Time.time; Headless.Record("play " + (clip ? clip.name : "")); }
+        public void Pause() { playing = false; }
+        public void Stop() { playing = false; }
     }
 
     /// <summary>Legacy animation: records what was played.</summary>

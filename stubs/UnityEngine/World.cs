@@ -372,7 +372,7 @@ namespace UnityEngine
                 foreach (object e in list) n.Add(MapValue(e, map));
                 return n;
             }
-            if (ty.IsClass && ty.IsSerializable && !(v is Delegate))
+            if (ty.IsClass && ty.IsSerializable && !(v is Delegate) && !(v is MemberInfo))
             {
                 object n = Activator.CreateInstance(ty, true);
                 CopyFields(v, n, map);
