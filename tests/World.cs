@@ -26,6 +26,28 @@ public abstract class GameTest : IDisposable
         Headless.Reset();
     }
 
+    /// <summary>
+    /// Behind the licence check, as the tests begin: the splash scene's persistent objects, a
+    /// seeded save, then the lobby.
+    /// </summary>
+    protected void OpenLobby(Action<csData> seed = null)
+    {
+        Scenes.PersistentObjects();
+        if (seed != null) seed(csData.Inst);
+        Headless.LoadScene("setting");
+        Headless.Step(2);
+    }
+
+    protected static T Find<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
+    }
+
+    protected static void Click(GameObject button)
+    {
+        button.SendMessage("OnClick");
+    }
+
     public void Dispose()
     {
         Headless.Reset();
