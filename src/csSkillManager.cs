@@ -29,14 +29,16 @@ public class csSkillManager : MonoBehaviour {
 	#endregion
 
 	/// <summary>
-	/// One pooled template per skill slot; the template's quantity label shows the skill level.
+	/// One item template per skill slot; the template's quantity label shows the skill level.
 	/// </summary>
 	List<csItemTemplate> sklTemplates = new List<csItemTemplate>();
 	csItemTemplate sklTmplt;
 
 	void Start() {
 		for (int i = 0; i <= csData.Inst.KindOfSkill; i++) {
-			Transform skill = csObjectPool.Inst.GetObj(2);
+			// Copies of the item template of pool slot 2, kept apart from the pooled ones that
+			// csItemManager takes.
+			Transform skill = ((GameObject)Instantiate(csObjectPool.Inst.poolList[2].pooledObject)).transform;
 			skill.parent = skillInDplBx;
 			skill.localScale = Vector3.one;
 			csItemTemplate csIT = skill.GetComponent<csItemTemplate>();
