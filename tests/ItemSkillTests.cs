@@ -66,7 +66,7 @@ public class ItemSkillTests : GameTest
         csSkillManager skills = csLobbyManager.Inst.GetComponent<csSkillManager>();
         csLobbyManager.Inst.SkillBtn();
         Headless.Step(1);
-        Assert.Equal(2, Object.FindObjectsOfType<csItemTemplate>().Count(t => t.transform.parent == Scenes.Get(skills, "skillInDplBx")));
+        Assert.Equal(2, Object.FindObjectsOfType<csItemTemplate>().Count(t => t.transform.parent == (Transform)Scenes.Get(skills, "skillInDplBx")));
         Click(Shown(1).gameObject);
         Assert.StartsWith("Skill 2 LV.1", Label(skills, "explainLabel").text);
         Assert.Equal("300 gold", Label(skills, "costLabel").text);

@@ -38,6 +38,21 @@ public abstract class GameTest : IDisposable
         Headless.Step(2);
     }
 
+    /// <summary>From the lobby's chapter and stage boxes through the deploy box's start button.</summary>
+    protected static void StartStage(int chapter, int stage)
+    {
+        csLobbyManager.Inst.ChapterBtn();
+        csLobbyManager.Inst.SelectStage(new GameObject(chapter.ToString()));
+        Headless.Step(1);
+        var label = new GameObject().AddComponent<UILabel>();
+        label.text = (stage + 1).ToString();
+        csLobbyManager.Inst.SelectStage2(label);
+        csLobbyManager.Inst.Ready();
+        Headless.Step(1);
+        csDeployBoxManager.Inst.StartBtn();
+        Headless.Step(3);
+    }
+
     protected static T Find<T>(string path) where T : Component
     {
         return GameObject.Find(path).GetComponent<T>();

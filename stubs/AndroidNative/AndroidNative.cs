@@ -24,7 +24,8 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
     public static T Instance { get { return instance; } }
-    public static bool IsDestroyed { get { return !ReferenceEquals(inst, null) && inst == null; } }
+    /// <summary>Destroyed in this run of the game (a restart makes a new one).</summary>
+    public static bool IsDestroyed { get { return !ReferenceEquals(inst, null) && inst == null && inst.generation == World.generation; } }
     internal static bool Exists { get { return inst != null; } }
 }
 

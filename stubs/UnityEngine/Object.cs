@@ -8,7 +8,9 @@ namespace UnityEngine
     {
         internal bool destroyed;
         internal bool isAsset;
-        public string name = "";
+        /// <summary>The run of the game (see Headless.Reset) the object was made in.</summary>
+        internal readonly int generation = World.generation;
+        public virtual string name { get; set; } = "";
 
         public static bool operator ==(Object a, Object b)
         {
@@ -144,7 +146,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(t);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             World.ComponentAdded(c);
             return c;
@@ -197,6 +198,8 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        /// <summary>A component's name is its object's.</summary>
+        public override string name { get { return gameObject == null ? "" : gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }

@@ -23,7 +23,7 @@ namespace UnityEngine
         static List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
         internal static int suspended;
         internal static bool makingAsset, inEndOfFrame;
-        internal static int frameCount;
+        internal static int frameCount, generation;
         internal static string pendingLevel;
         internal static bool pendingAdditive;
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
@@ -40,6 +40,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); timedDestroy.Clear();
             suspended = 0; pendingLevel = null; frameCount = 0; inEndOfFrame = false;
+            generation++;
         }
 
         // ---------- reflection ----------
@@ -261,12 +262,7 @@ namespace UnityEngine
 
             foreach (var kv in timedDestroy.ToArray())
                 if (Time.time >= kv.Key) { timedDestroy.Remove(kv); Destroy(kv.Value, 0f); }
-            while (toDestroy.Count > 0)
-            {
-                Object o = toDestroy[0];
-                toDestroy.RemoveAt(0);
-                DestroyNow(o);
-            }
+            FlushDestroys();
             if (pendingLevel != null)
             {
                 string level = pendingLevel;
@@ -276,6 +272,17 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        static void FlushDestroys()
+        {
+            while (toDestroy.Count > 0)
+            {
+                Object o = toDestroy[0];
+                toDestroy.RemoveAt(0);
+                DestroyNow(o);
+            }
+        }
+
+        /// <summary>What a loading scene destroys in Awake is gone before any Start runs.</summary>
         internal static void LoadNow(string level, bool additive)
         {
             Headless.Scene scene = Headless.FindScene(level);
@@ -296,6 +303,7 @@ namespace UnityEngine
                 foreach (GameObject go in objects.ToArray())
                     foreach (Behaviour b in Behaviours(go))
                         if (b is MonoBehaviour && go.activeInHierarchy) Call(b, "OnLevelWasLoaded", scene.index);
+            FlushDestroys();
         }
 
         // ---------- Instantiate ----------
@@ -352,7 +360,7 @@ namespace UnityEngine
             if (from is GameObject) return;
             for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f) && !(t == typeof(Object) && f.Name == "name")) f.SetValue(to, MapValue(f.GetValue(from), map));
+                    if (Serialized(f)) f.SetValue(to, MapValue(f.GetValue(from), map));
         }
 
         static object MapValue(object v, Dictionary<Object, Object> map)
