@@ -2,6 +2,7 @@
 // tests/ only. Registers scenes and assets, loads a scene, steps frames, feeds input, resets the world.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -59,10 +60,17 @@ namespace UnityEngine
 
         public static void Seed(int seed) { Random.rng = new System.Random(seed); }
 
-        /// <summary>Empties the world, time, records and loaded assets' state between runs.</summary>
+        /// <summary>
+        /// Empties the world, time and records between runs, and the stand-ins' static events, as a
+        /// new run of the program would have them.
+        /// </summary>
         public static void Reset()
         {
             World.Reset();
+            foreach (Type t in typeof(Headless).Assembly.GetTypes())
+                if (t != typeof(Headless) && !t.ContainsGenericParameters)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
             Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f;
             Input.EndFrame();
