@@ -50,14 +50,12 @@ public class csSpecialEvent : MonoBehaviour
 			for (int i=0; i<=csData.Inst.MaxChar; i++)
 			{
 				int temp = csData.Inst.GetInt( csWords.TRUE_ID +i);
-				// temp is the TRUE_ID value, so only the entry with id 1 is checked here, once for
-				// each iteration of the loop.
 				if (temp == 1)			// 대박사님 순번이면
 				{
-					int clas = csData.Inst.GetInt (csWords.CLASS + temp);
+					int clas = csData.Inst.GetInt (csWords.CLASS + i);
 					if(clas == -1)		// 대박사님인가
 					{
-						heroID = temp;
+						heroID = i;
 						break;
 					}
 				}

@@ -43,7 +43,8 @@ public class ServiceTests : GameTest
     {
         Scenes.PersistentObjects();
         csGooglePlay.Inst.ShowAchievement();
-        Assert.Equal(new[] { "Google Play connected" }, Headless.Records);
+        Assert.Equal("Google Play connected", Headless.Records[0]);
+        Assert.DoesNotContain("achievements UI", Headless.Records);
         csGooglePlay.Inst.SummitScore("YOUR_LEADERBOARD_ID", 7);
         csGooglePlay.Inst.ShowLeaderBoards();
         Assert.Equal("leaderboards UI", Headless.Records.Last());

@@ -105,6 +105,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
     public void LoadAchievements() { }
     public void SubmitScoreById(string id, int score)
     {
+        AN.Record("score " + id + " " + score);
         if (!scores.TryGetValue(id, out int best) || score > best) scores[id] = score;
     }
     public void ShowAchievementsUI() { AN.Record("achievements UI"); }
