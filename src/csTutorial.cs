@@ -181,15 +181,10 @@ public class csTutorial : MonoBehaviour
 	}
 	public void Transform()
 	{
-		csMercManager.Inst.TransformerBox.GemTransformer();
+		// The king's red gem pays for this promotion, so it runs here rather than through the gem
+		// balance; GemTransformed also moves on to the next window.
+		GemTransformed();
 		csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.TUTORIAL;
-		
-		tutorWindows[3].SetActive(false);
-
-		tutorLbls[4].text = " 이 게임에서는 창을 끄고 싶으면 폰의 [ffff00]뒤로가기 버튼[-]을 눌러야 합니다.\r\n -개발자-";
-		tutorWindows[14].SetActive(true);
-
-		StartCoroutine("Transform2");
 	}
 	/// <summary>
 	/// Waits for one tap on the developer note, then switches the portrait to the king and asks for

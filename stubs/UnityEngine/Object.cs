@@ -40,10 +40,13 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        /// <summary>Newest objects first, as Unity hands them out.</summary>
         public static Object[] FindObjectsOfType(Type t)
         {
             var list = new List<Object>();
-            foreach (GameObject go in World.objects.ToArray())
+            GameObject[] all = World.objects.ToArray();
+            Array.Reverse(all);
+            foreach (GameObject go in all)
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (t.IsAssignableFrom(typeof(GameObject))) list.Add(go);

@@ -22,7 +22,7 @@ namespace UnityEngine
         static List<Object> toDestroy = new List<Object>();
         static List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
         internal static int suspended;
-        internal static bool makingAsset, inEndOfFrame;
+        internal static bool makingAsset, inEndOfFrame, inFrame;
         internal static int frameCount, generation;
         internal static string pendingLevel;
         internal static bool pendingAdditive;
@@ -39,7 +39,7 @@ namespace UnityEngine
             suspended = 0;
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); timedDestroy.Clear();
-            suspended = 0; pendingLevel = null; frameCount = 0; inEndOfFrame = false;
+            suspended = 0; pendingLevel = null; frameCount = 0; inEndOfFrame = inFrame = false;
             generation++;
         }
 
@@ -162,9 +162,11 @@ namespace UnityEngine
             if (!more || co.done) { co.done = true; return; }
             object y = co.routine.Current;
             co.waitUntil = 0f; co.endOfFrame = false; co.waitFor = null;
-            co.resumeFrame = frameCount + 1;
+            // A call from the host between frames counts as made during the next frame, as input is.
+            int current = inFrame ? frameCount : frameCount + 1;
+            co.resumeFrame = current + 1;
             if (y is WaitForSeconds w) co.waitUntil = Time.time + w.seconds - 0.0001f;
-            else if (y is WaitForEndOfFrame) { co.endOfFrame = true; co.resumeFrame = inEndOfFrame ? frameCount + 1 : frameCount; }
+            else if (y is WaitForEndOfFrame) { co.endOfFrame = true; co.resumeFrame = inEndOfFrame ? current + 1 : current; }
             else if (y is Coroutine inner) co.waitFor = inner;
         }
 
@@ -240,6 +242,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             frameCount++;
+            inFrame = true;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -270,6 +273,7 @@ namespace UnityEngine
                 LoadNow(level, pendingAdditive);
             }
             Input.EndFrame();
+            inFrame = false;
         }
 
         static void FlushDestroys()
