@@ -265,7 +265,7 @@ public class BattleTests : GameTest
         Assert.Equal("battle", Headless.LoadedScene);
         Assert.True(Time.timeScale < 0.01f);
         Assert.Equal(csBattleStat.GAME_STATE.TUTORIAL, csBattleStat.Inst.gState);
-        Headless.Click(Vector2.zero);
+        Headless.Click();
         Headless.Step(2);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, csData.Inst.GetInt(csWords.TUTORIAL));

@@ -202,7 +202,7 @@ public class LobbyTests : GameTest
         Lobby.CreditBtn();
         Assert.True(Box("creditBox").activeSelf);
         Headless.Step(5);
-        Headless.Click(Vector2.zero);
+        Headless.Click();
         Headless.Step(1);
         Assert.False(Box("creditBox").activeSelf);
         Assert.Equal(csLobbyManager.UISTATE.SOUND, Lobby.uiState);

@@ -12,7 +12,7 @@ public class TutorialTests : GameTest
 
     static void TapScreen()
     {
-        Headless.Click(Vector2.zero);
+        Headless.Click();
         Headless.Step(1);
         Headless.Run(0.6f);
     }

@@ -118,16 +118,15 @@ public enum GADBannerSize { BANNER }
 public class GoogleMobileAdBanner
 {
     public int id;
-    public bool IsVisible = true;
-    public void Show() { IsVisible = true; AN.Record("banner shown"); }
-    public void Hide() { IsVisible = false; AN.Record("banner hidden"); }
+    public void Show() { AN.Record("banner shown"); }
+    public void Hide() { AN.Record("banner hidden"); }
 }
 
 /// <summary>Banners show and hide; an interstitial closes as soon as it is shown.</summary>
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 {
     public event Action OnInterstitialClosed;
-    public readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
+    readonly List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
     bool interstitialLoaded;
     public void Init(string adUnitId) { }
     public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime, time, unscaledDeltaTime, realtimeSinceStartup;
+        public static float deltaTime, time;
         public static float timeScale = 1f;
     }
 
@@ -26,7 +26,6 @@ namespace UnityEngine
         internal static readonly HashSet<string> keysDown = new HashSet<string>();
         internal static readonly List<Touch> touches = new List<Touch>();
         internal static bool mouseDown, mouseUp;
-        public static Vector3 mousePosition;
         public static bool GetKeyDown(string key) { return keysDown.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key.ToString().ToLowerInvariant()); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
@@ -44,7 +43,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera over a fixed screen: size 3.6 world units high, centred on its position.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 3.6f;
+        const float orthographicSize = 3.6f;
         public static Camera main
         {
             get
@@ -73,7 +72,7 @@ namespace UnityEngine
     public static class Application
     {
         public static int loadedLevel;
-        public static string loadedLevelName = "";
+        internal static string loadedLevelName = "";
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         /// <summary>From the setting UNITY_SYSTEM_LANGUAGE (English when unset).</summary>
         public static SystemLanguage systemLanguage
@@ -212,9 +211,7 @@ namespace UnityEngine
             return Values.TryGetValue(key, out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : def;
         }
         public static string GetString(string key) { return Values.TryGetValue(key, out string s) ? s : ""; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
         public static void DeleteAll() { Values.Clear(); Write(); }
-        public static void Save() { }
     }
 }

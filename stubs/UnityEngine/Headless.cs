@@ -55,7 +55,7 @@ namespace UnityEngine
 
         /// <summary>Input for the next frame.</summary>
         public static void PressKey(string key) { Input.keysDown.Add(key); }
-        public static void Click(Vector2 screen) { Input.mouseDown = Input.mouseUp = true; Input.mousePosition = screen; }
+        public static void Click() { Input.mouseDown = Input.mouseUp = true; }
         public static void Touch(Vector2 screen) { Input.touches.Add(new Touch { position = screen, phase = TouchPhase.Began }); }
 
         public static void Seed(int seed) { Random.rng = new System.Random(seed); }
@@ -71,7 +71,7 @@ namespace UnityEngine
                 if (t != typeof(Headless) && !t.ContainsGenericParameters)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
+            Time.time = Time.deltaTime = 0f;
             Time.timeScale = 1f;
             Input.EndFrame();
             Records.Clear();

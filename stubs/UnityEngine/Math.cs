@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): vectors, colours, Rect, Quaternion, Mathf and Random.
+// Stand-in for Unity's engine (UnityEngine): vectors, colours, Rect, Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -36,14 +36,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - cur;
-            float m = d.magnitude;
-            return m <= maxDelta || m == 0f ? target : cur + d / m * maxDelta;
-        }
         /// <summary>Critically damped spring towards target, as Unity's SmoothDamp.</summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime)
         {
@@ -63,15 +55,6 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    }
-
-    public struct Quaternion
-    {
-        Vector3 euler;
-        public static Quaternion identity { get { return new Quaternion(); } }
-        public static Quaternion Euler(Vector3 e) { return new Quaternion { euler = e }; }
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-        public Vector3 eulerAngles { get { return euler; } set { euler = value; } }
     }
 
     public struct Color
@@ -100,7 +83,6 @@ namespace UnityEngine
     {
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Clamp01(float f) { return f < 0f ? 0f : f > 1f ? 1f : f; }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random
@@ -110,6 +92,5 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Float range: both ends inclusive.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 }

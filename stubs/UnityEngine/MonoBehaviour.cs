@@ -40,13 +40,7 @@ namespace UnityEngine
             foreach (Coroutine c in World.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
         }
         public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopAllCoroutines() { World.StopCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { World.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { World.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return World.invokes.Exists(i => i.owner == this && i.method == methodName); }
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time); }
     }
 }

@@ -56,8 +56,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object Instantiate(Object o) { return World.Clone(o, null, null); }
-        public static Object Instantiate(Object o, Vector3 position, Quaternion rotation) { return World.Clone(o, position, rotation); }
+        public static Object Instantiate(Object o) { return World.Clone(o); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -97,17 +96,11 @@ namespace UnityEngine
             active = value;
             World.ActivationChanged(this, before);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type t)
         {
             foreach (Component c in components) if (!c.destroyed && t.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
             return null;
         }
         public T[] GetComponents<T>()
@@ -118,21 +111,15 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             var l = new List<T>();
-            Collect(transform, l, includeInactive);
-            return l.ToArray();
+            Collect(transform, l);
+            return l.Count > 0 ? l[0] : default(T);
         }
-        static void Collect<T>(Transform t, List<T> l, bool includeInactive)
+        static void Collect<T>(Transform t, List<T> l)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy) return;
             l.AddRange(t.gameObject.GetComponents<T>());
-            foreach (Transform c in t.children.ToArray()) Collect(c, l, includeInactive);
+            foreach (Transform c in t.children.ToArray()) Collect(c, l);
         }
         public T GetComponentInParent<T>()
         {
@@ -155,8 +142,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -186,15 +171,9 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
+        public static GameObject FindWithTag(string tag)
         {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return World.objects.FindAll(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
+            return World.objects.Find(go => !go.destroyed && go.activeInHierarchy && go.tag == tag);
         }
     }
 
@@ -207,17 +186,10 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-        public Component GetComponent(string t) { return gameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
-        public void SendMessage(string method) { gameObject.SendMessage(method); }
-        public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
         public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
-        public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, null, options); }
     }
 
     public class Behaviour : Component

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): Transform, a parent/child tree with positions and scale
-// (rotation is kept but does not turn child positions).
+// (local euler angles are kept but do not turn child positions).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace UnityEngine
         Transform parentTf;
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localEulerAngles;
 
         public Transform parent
         {
@@ -30,7 +30,6 @@ namespace UnityEngine
             World.ActivationChanged(gameObject, before);
         }
         public Transform root { get { return parentTf == null ? this : parentTf.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public Transform FindChild(string path) { return Find(path); }
@@ -56,17 +55,7 @@ namespace UnityEngine
                 localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-        public Quaternion rotation
-        {
-            get { return parentTf == null ? localRotation : Quaternion.Euler(parentTf.eulerAngles + localRotation.eulerAngles); }
-            set { localRotation = parentTf == null ? value : Quaternion.Euler(value.eulerAngles - parentTf.eulerAngles); }
-        }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public void Translate(Vector3 v) { localPosition += v; }
         public void Translate(Vector3 v, Space space) { position += v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { localRotation = Quaternion.Euler(localRotation.eulerAngles + euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string method;
-        internal float at, repeat;
+        internal float at;
     }
 
     internal static class World
@@ -184,9 +184,9 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time - 0.0001f, repeat = repeat });
+            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time - 0.0001f });
         }
 
         static void RunInvokes()
@@ -194,8 +194,8 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (Time.time < i.at || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
+                invokes.Remove(i);
+                if (i.owner.destroyed) continue;
                 if (!Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
             }
         }
@@ -243,10 +243,8 @@ namespace UnityEngine
         {
             frameCount++;
             inFrame = true;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += dt;
 
             var all = new List<Behaviour>();
             foreach (GameObject go in objects.ToArray())
@@ -311,11 +309,11 @@ namespace UnityEngine
         }
 
         // ---------- Instantiate ----------
-        internal static Object Clone(Object o, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object o)
         {
             if (o is Component comp)
             {
-                var go = (GameObject)Clone(comp.gameObject, pos, rot);
+                var go = (GameObject)Clone(comp.gameObject);
                 return go.GetComponent(comp.GetType());
             }
             if (!(o is GameObject src)) return o;
@@ -328,8 +326,6 @@ namespace UnityEngine
                 copy.name = src.name + "(Clone)";
                 foreach (var kv in map) CopyFields(kv.Key, kv.Value, map);
                 copy.transform.SetParent(null, false);
-                if (pos.HasValue) copy.transform.position = pos.Value;
-                if (rot.HasValue) copy.transform.rotation = rot.Value;
             }
             finally { suspended--; }
             Activate(copy);

@@ -24,10 +24,9 @@ public class tk2dClippedSprite : tk2dBaseSprite
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public string clipName;
-    public bool Playing;
-    public void Play() { Playing = true; }
-    public void Play(string name) { clipName = name; Playing = true; }
-    public void Stop() { Playing = false; }
+    public void Play() { }
+    public void Play(string name) { clipName = name; }
+    public void Stop() { }
 }
 
 public class tk2dTextMesh : MonoBehaviour
