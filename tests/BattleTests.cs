@@ -5,15 +5,7 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    static readonly Vector2 Left = new Vector2(100, 100), Right = new Vector2(1100, 100);
-
-    /// <summary>Taps the side the head panel shows (right) or the other side.</summary>
-    static void Tap(bool right)
-    {
-        bool headRight = csBattleManager.Inst.panelScs[0].blockLoc == csPanel.BLOCKLOC.RIGHT;
-        Headless.Touch(headRight == right ? Right : Left);
-        Headless.Step(1);
-    }
+    static void Tap(bool right) { Tap(csBattleManager.Inst.panelScs[0], right); }
 
     static csUnit[] Cells { get { return csGrid.Inst.GridUnits; } }
     static GameObject Field(object owner, string name) { return (GameObject)Scenes.Get(owner, name); }

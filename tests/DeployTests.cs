@@ -12,18 +12,6 @@ public class DeployTests : GameTest
         return Object.FindObjectsOfType<csDeployTemplate>().First(t => t.GetID() == id);
     }
 
-    void OpenDeployBox(int chapter, int stage)
-    {
-        csLobbyManager.Inst.ChapterBtn();
-        csLobbyManager.Inst.SelectStage(new GameObject(chapter.ToString()));
-        Headless.Step(1);
-        var label = new GameObject().AddComponent<UILabel>();
-        label.text = (stage + 1).ToString();
-        csLobbyManager.Inst.SelectStage2(label);
-        csLobbyManager.Inst.Ready();
-        Headless.Step(1);
-    }
-
     [Fact]
     public void ThePartyIsArrangedAndTheBackKeySavesIt()
     {

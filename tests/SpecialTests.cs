@@ -5,14 +5,7 @@ using Xunit;
 
 public class SpecialTests : GameTest
 {
-    static readonly Vector2 Left = new Vector2(100, 100), Right = new Vector2(1100, 100);
-
-    static void Tap(bool right)
-    {
-        bool headRight = csSpecial.Inst.panelScs[0].blockLoc == csPanel.BLOCKLOC.RIGHT;
-        Headless.Touch(headRight == right ? Right : Left);
-        Headless.Step(1);
-    }
+    static void Tap(bool right) { Tap(csSpecial.Inst.panelScs[0], right); }
 
     static csUnit[] Cells { get { return csGrid.Inst.GridUnits; } }
     static UILabel Result { get { return (UILabel)Scenes.Get(csBattleStat.Inst, "victoryLbl"); } }
@@ -47,7 +40,6 @@ public class SpecialTests : GameTest
     {
         OpenSpecial(1, d => d.Set(csWords.GOLD, 0));
         Assert.Equal("special", Headless.LoadedScene);
-        Assert.True(Cells[8].IsBoss || Cells[8].GetStatSc().MHP == 300);
         Assert.Equal(300, Cells[8].GetStatSc().MHP);
         FightUntilOver();
         Assert.Equal("Victory", Result.text);
@@ -118,7 +110,7 @@ public class SpecialTests : GameTest
         OpenSpecial(1, d => d.Set(csWords.SPECIAL_EVENT, 0));
         Assert.Equal("specialevent", Headless.LoadedScene);
         Headless.Run(2f);
-        Assert.Equal("icon_blush", Object.FindObjectOfType<csSpecialEvent>().transform.root.name == "" ? "" : ((tk2dSprite)Scenes.Get(Object.FindObjectOfType<csSpecialEvent>(), "playerEmo")).spriteName);
+        Assert.Equal("icon_blush", ((tk2dSprite)Scenes.Get(Object.FindObjectOfType<csSpecialEvent>(), "playerEmo")).spriteName);
         Headless.Run(5f);
         Assert.Equal(1, csData.Inst.GetInt(csWords.SPECIAL_EVENT));
         Assert.Equal("special", Headless.LoadedScene);

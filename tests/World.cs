@@ -38,8 +38,8 @@ public abstract class GameTest : IDisposable
         Headless.Step(2);
     }
 
-    /// <summary>From the lobby's chapter and stage boxes through the deploy box's start button.</summary>
-    protected static void StartStage(int chapter, int stage)
+    /// <summary>From the lobby's chapter and stage boxes to the deploy box.</summary>
+    protected static void OpenDeployBox(int chapter, int stage)
     {
         csLobbyManager.Inst.ChapterBtn();
         csLobbyManager.Inst.SelectStage(new GameObject(chapter.ToString()));
@@ -49,8 +49,22 @@ public abstract class GameTest : IDisposable
         csLobbyManager.Inst.SelectStage2(label);
         csLobbyManager.Inst.Ready();
         Headless.Step(1);
+    }
+
+    /// <summary>The deploy box's start button, with the saved party.</summary>
+    protected static void StartStage(int chapter, int stage)
+    {
+        OpenDeployBox(chapter, stage);
         csDeployBoxManager.Inst.StartBtn();
         Headless.Step(3);
+    }
+
+    /// <summary>A tap on the side the head panel shows (right) or on the other side.</summary>
+    protected static void Tap(csPanel head, bool right)
+    {
+        bool headRight = head.blockLoc == csPanel.BLOCKLOC.RIGHT;
+        Headless.Touch(headRight == right ? new Vector2(1100, 100) : new Vector2(100, 100));
+        Headless.Step(1);
     }
 
     protected static T Find<T>(string path) where T : Component
