@@ -103,6 +103,13 @@ public class MercTests : GameTest
         Assert.Equal(10, csData.Inst.GetInt(csWords.WEAPON_LEVEL + 1));
         Assert.Equal(csLobbyManager.UISTATE.TRANSFORM, csLobbyManager.Inst.uiState);
         Assert.True(Merc.TransformerBox.Box.activeSelf);
+
+        csData.Inst.Set(csWords.ITEM_QUANT + 0, 1);
+        csData.Inst.Set(csWords.ITEM_QUANT + 1, 1);
+        Merc.TransformerBox.Transformer();
+        Assert.Equal(11, csData.Inst.GetInt(csWords.WEAPON_SPRITE + 1));
+        Assert.InRange(int.Parse(csData.Inst.GetString(csWords.WEAPON_TRAIT + 1)), 1, 10);
+        Assert.Equal(1000 - 130 - 500, csData.Inst.Gold);
     }
 
     [Fact]
