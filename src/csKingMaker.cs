@@ -13,7 +13,6 @@ public class csKingMaker : MonoBehaviour
 
     int trID;
     int cls;
-    float[] stats;
 
     csMercManager mercSc;
 
@@ -32,12 +31,11 @@ public class csKingMaker : MonoBehaviour
     }
 
     /// <summary>
-    /// 왕 만들기 전 세팅.
+    /// 왕 만들기 전 세팅. The king keeps the stats it has.
     /// </summary>
     public void PreSetUnit(int ti, float[] stts)
     {
         trID = ti;
-        stats = stts;
     }
 
     /// <summary>

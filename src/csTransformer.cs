@@ -6,7 +6,10 @@ using System.Collections;
 /// </summary>
 public class csTransformer : MonoBehaviour
 {
-    public enum TRANS { UNIT = -1, WEAPON = 1 }
+    /// <summary>
+    /// SetState's value for a weapon; a unit is -1.
+    /// </summary>
+    public enum TRANS { WEAPON = 1 }
 
     [SerializeField]
     UISprite[] objSprs;
