@@ -94,7 +94,7 @@ public class GPAchievement
 /// <summary>Achievements (revealed until unlocked) and best scores, in memory.</summary>
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
-    public readonly Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
+    readonly Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
     public readonly Dictionary<string, int> scores = new Dictionary<string, int>();
     public GPAchievement GetAchievement(string id)
     {

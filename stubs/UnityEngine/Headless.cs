@@ -8,11 +8,11 @@ namespace UnityEngine
 {
     public static class Headless
     {
-        public class Scene
+        internal class Scene
         {
-            public string name;
-            public int index;
-            public Action build;
+            internal string name;
+            internal int index;
+            internal Action build;
         }
 
         static readonly List<Scene> scenes = new List<Scene>();

@@ -8,7 +8,6 @@ public class tk2dBaseSprite : MonoBehaviour
 {
     public string spriteName;
     public int spriteId;
-    public Color color = Color.white;
     public Vector3 scale = Vector3.one;
     public void SetSprite(string name) { spriteName = name; }
     public void SetSprite(int id) { spriteId = id; }
