@@ -468,9 +468,10 @@ public class csBattleManager : MonoBehaviour {
 	}
 
 	private IEnumerator PlayerAttack (csPanel panelSc) {
+		csUnit[] units = panelSc.playerScs.ToArray();
 		yield return new WaitForEndOfFrame();
-		for(int i=0 ; i<panelSc.playerScs.size ; i++) {
-			Attack(0, panelSc.playerScs[i]);
+		for(int i=0 ; i<units.Length ; i++) {
+			Attack(0, units[i]);
 			yield return new WaitForEndOfFrame();
 		}
 	}

@@ -129,12 +129,13 @@ public class csShop : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Create runs only after the current frame has ended.
+		/// Create runs only after the current frame has ended, once per scene; later openings
+		/// only refresh the gold.
 		/// </summary>
 		public IEnumerator Arrange ()
 		{
 				yield return new WaitForEndOfFrame ();
-				Create ();
+				if (itemIDs.size == 0) Create (); else GoldUpdate ();
 		}
 
 		void Create ()

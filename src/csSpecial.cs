@@ -1451,10 +1451,11 @@ public class csSpecial : UnityEngine.MonoBehaviour {
     }
 
     System.Collections.IEnumerator PlayerAttack(csPanel panelSc) {
+        csUnit[] units = panelSc.playerScs.ToArray();
         yield return new UnityEngine.WaitForEndOfFrame();
         // Every player linked to the judged panel attacks, one per frame.
-        for (int i = 0; i < panelSc.playerScs.size; i++) {
-            Attack(0, panelSc.playerScs[i]);
+        for (int i = 0; i < units.Length; i++) {
+            Attack(0, units[i]);
             yield return new UnityEngine.WaitForEndOfFrame();
         }
     }

@@ -59,23 +59,23 @@ public class BattleTests : GameTest
     [Fact]
     public void ARightTapAttacksAndAWrongTapOrTimeLetsTheEnemiesStrike()
     {
-        OpenBattle(0, 1);
+        OpenBattle(0, 1, PartyOfFour);
         Headless.Run(2.5f);
         int enemyHp = Enumerable.Range(6, 6).Sum(i => Cells[i].GetStatSc().CHP);
-        Tap(true);
-        Headless.Step(3);
-        Assert.Equal(1, csBattleStat.Inst.Highest);
+        for (int i = 0; i < 3; i++) Assert.True(RightTapStrikesWithTheHead(csBattleManager.Inst.panelScs[0]));
+        Headless.Step(1);
+        Assert.Equal(3, csBattleStat.Inst.Highest);
         Assert.True(Enumerable.Range(6, 6).Sum(i => Cells[i] ? Cells[i].GetStatSc().CHP : 0) < enemyHp);
 
-        int partyHp = Cells[4].GetStatSc().CHP + Cells[5].GetStatSc().CHP;
+        int partyHp = Enumerable.Range(0, 4).Sum(i => Cells[i].GetStatSc().CHP);
         Tap(false);
         Headless.Step(10);
         Assert.Equal(0, csBattleStat.Inst.Highest);
-        int afterWrong = Cells[4].GetStatSc().CHP + Cells[5].GetStatSc().CHP;
+        int afterWrong = Enumerable.Range(0, 4).Sum(i => Cells[i].GetStatSc().CHP);
         Assert.True(afterWrong < partyHp);
 
         Headless.Run(1.5f);
-        Assert.True(Cells[4].GetStatSc().CHP + Cells[5].GetStatSc().CHP < afterWrong);
+        Assert.True(Enumerable.Range(0, 4).Sum(i => Cells[i].GetStatSc().CHP) < afterWrong);
     }
 
     [Fact]
@@ -195,6 +195,19 @@ public class BattleTests : GameTest
         Headless.PressKey("escape");
         Headless.Step(1);
         Assert.Equal(csBattleStat.GAME_STATE.OVER, csBattleStat.Inst.gState);
+
+        csBattleManager.Inst.ShopBtn();
+        Headless.Step(1);
+        var again = Object.FindObjectsOfType<csItemTemplate>();
+        Assert.Equal(shown.Select(t => t.GetID()), again.Select(t => t.GetID()));
+        csData.Inst.Gold = 100000;
+        foreach (csItemTemplate t in again.Where(t => t.GetID() != 150))
+        {
+            int owned = csData.Inst.GetInt(csWords.ITEM_QUANT + t.GetID());
+            Click(t.gameObject);
+            csShop.Inst.Sell();
+            Assert.Equal(owned + 1, csData.Inst.GetInt(csWords.ITEM_QUANT + t.GetID()));
+        }
     }
 
     [Fact]

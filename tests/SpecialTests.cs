@@ -38,9 +38,11 @@ public class SpecialTests : GameTest
     [Fact]
     public void ASpecialBossWinRaisesTheClearAndGoesToTheInvitation()
     {
-        OpenSpecial(1, d => d.Set(csWords.GOLD, 0));
+        OpenSpecial(1, d => { d.Set(csWords.GOLD, 0); PartyOfFour(d); });
         Assert.Equal("special", Headless.LoadedScene);
         Assert.Equal(300, Cells[8].GetStatSc().MHP);
+        while (csBattleStat.Inst.gState != csBattleStat.GAME_STATE.FIGHT) Headless.Step(1);
+        for (int i = 0; i < 3; i++) Assert.True(RightTapStrikesWithTheHead(csSpecial.Inst.panelScs[0]));
         FightUntilOver();
         Assert.Equal("Victory", Result.text);
         Assert.Equal(1, csData.Inst.GetInt(csWords.SPECIAL_CLEAR));

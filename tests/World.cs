@@ -1,6 +1,7 @@
 // Test helper: a fresh world per test, with a temporary save folder and the example's scenes.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -65,6 +66,23 @@ public abstract class GameTest : IDisposable
         bool headRight = head.blockLoc == csPanel.BLOCKLOC.RIGHT;
         Headless.Touch(headRight == right ? new Vector2(1100, 100) : new Vector2(100, 100));
         Headless.Step(1);
+    }
+
+    /// <summary>The four seeded units on places 0..3, the others empty.</summary>
+    protected static void PartyOfFour(csData d)
+    {
+        for (int place = 0; place < 6; place++) d.Set(csWords.LOCATION + place, place < 4 ? place + 1 : 0);
+    }
+
+    /// <summary>A right tap; true when exactly the units the head panel showed strike.</summary>
+    protected static bool RightTapStrikesWithTheHead(csPanel head)
+    {
+        var party = csGrid.Inst.GridUnits.Take(6).Where(u => u).Select(u => u.GetComponent<Animation>()).ToList();
+        var shown = head.playerScs.Select(u => u.GetComponent<Animation>()).ToList();
+        party.ForEach(a => a.playing = null);
+        Tap(head, true);
+        Headless.Step(2);
+        return party.Where(a => a.playing != null).ToHashSet().SetEquals(shown);
     }
 
     protected static T Find<T>(string path) where T : Component

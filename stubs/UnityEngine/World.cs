@@ -352,7 +352,17 @@ namespace UnityEngine
         static bool Serialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializable(f.FieldType);
+        }
+
+        // Unity's rule: primitives, strings, enums, structs, engine objects, [Serializable] classes,
+        // and arrays and List<> of these. Any other field keeps the clone's own initial value.
+        static bool Serializable(Type t)
+        {
+            if (t.IsArray) return Serializable(t.GetElementType());
+            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            return t.IsClass && t != typeof(object) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
