@@ -177,6 +177,7 @@ public class csDeployBoxManager : MonoBehaviour
             else
             {
                 iconSprites[i].spriteName = emptyStr;
+                locs[i] = 0;
             }
         }
 

@@ -24,7 +24,7 @@ public class DeployTests : GameTest
         Assert.True(Template(1).highlightGo.activeSelf);
 
         Click(Template(3).gameObject);
-        csDeployBoxManager.Inst.SelectLoc(new GameObject("L0"));
+        csDeployBoxManager.Inst.SelectLoc(Places[0].gameObject);
         Assert.Equal("ch_0", Places[0].spriteName);
         Click(Template(1).gameObject);
         Assert.Equal("empty", Places[5].spriteName);
@@ -35,6 +35,17 @@ public class DeployTests : GameTest
         Assert.Equal(3, csData.Inst.GetInt(csWords.LOCATION + 0));
         Assert.Equal(2, csData.Inst.GetInt(csWords.LOCATION + 4));
         Assert.Equal(0, csData.Inst.GetInt(csWords.LOCATION + 5));
+
+        // Unit 3, dismissed, leaves the lineup the deploy box starts with.
+        csLobbyManager.Inst.MercBtn();
+        Click(Object.FindObjectsOfType<csMercTemplate>().First(t => t.GetID() == 3).gameObject);
+        csMercManager.Inst.FireYes();
+        OpenDeployBox(0, 1);
+        Assert.Equal("empty", Places[0].spriteName);
+        csDeployBoxManager.Inst.StartBtn();
+        Headless.Step(2);
+        Assert.Equal("Place two units or more", csLobbyManager.Inst.infoLbl.text);
+        Assert.Equal(0, csData.Inst.GetInt(csWords.LOCATION + 0));
     }
 
     [Fact]

@@ -220,16 +220,17 @@ public class LobbyTests : GameTest
         Assert.Contains("leaderboards UI", Headless.Records);
     }
 
-    [Fact]
-    public void LocalisedLabelsFollowTheSystemLanguage()
+    [Theory]
+    [InlineData("English", "Battle", "Quit the game?")]
+    [InlineData("Korean", "전투", "게임을 종료할까요?")]
+    public void TheLobbysCaptionsFollowTheSystemLanguage(string language, string battle, string quit)
     {
-        System.Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", "Korean");
-        Scenes.PersistentObjects();
-        var label = Scenes.Make("Label").AddComponent<UILabel>();
-        label.gameObject.SetActive(false);
-        label.gameObject.AddComponent<csLocalize>().id = StringUID.BATTLE;
-        label.gameObject.SetActive(true);
-        Assert.Equal("전투", label.text);
+        System.Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", language);
+        OpenLobby(d => d.Set(csWords.TUTORIAL, 0));
+        Assert.Equal(battle, Find<UILabel>("BATTLE").text);
+        Headless.PressKey("escape");
+        Headless.Step(1);
+        Assert.Equal(quit, Find<UILabel>("QUIT").text);
     }
 }
 
