@@ -21,6 +21,7 @@ public class csItemTemplate : MonoBehaviour {
 
     public UILabel QuantLbl => quantLbl;
     public Transform TmpltTf => tmpltTf;
+    public UISprite IconSpr => iconSpr;
 
     void Awake() {
         tmpltTf = transform;

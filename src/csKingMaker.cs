@@ -12,7 +12,6 @@ public class csKingMaker : MonoBehaviour
     GameObject box;
 
     int trID;
-    int cls;
 
     csMercManager mercSc;
 
@@ -26,7 +25,6 @@ public class csKingMaker : MonoBehaviour
     /// </summary>
     public void SetUnitSprite(int a)
     {
-        cls = a;
         objSpr.spriteName = csWords.clsStr + a;
     }
 
@@ -57,7 +55,7 @@ public class csKingMaker : MonoBehaviour
             csData.Inst.Set(csWords.ITEM_QUANT + i, csData.Inst.GetInt(csWords.ITEM_QUANT + i) - 1);
         }
 
-        int star = csData.Inst.GetStar(cls);
+        int star = mercSc.CasheMrcTmplt.GetStar();
         csData.Inst.Set(csWords.CLASS + trID, -1);
         csData.Inst.Set(csWords.CHARA_STAR + trID, star);
         csData.Inst.Set(csWords.IS_THERE_KING, 1);
@@ -66,6 +64,7 @@ public class csKingMaker : MonoBehaviour
         mercSc.CasheMrcTmplt.SetClass(-1);
         mercSc.SetStar(star);
         mercSc.CasheMrcTmplt.SetStar(star);
+        mercSc.SetUnitCost(mercSc.CasheMrcTmplt.GetLevel());
 
         SetActive(false);
         csLobbyManager.Inst.OpenKingsload();

@@ -29,6 +29,11 @@ public class csSkillManager : MonoBehaviour {
 	#endregion
 
 	/// <summary>
+	/// The top skill level: skill_stat holds 10 levels.
+	/// </summary>
+	const int maxLevel = 10;
+
+	/// <summary>
 	/// One item template per skill slot; the template's quantity label shows the skill level.
 	/// </summary>
 	List<csItemTemplate> sklTemplates = new List<csItemTemplate>();
@@ -82,6 +87,7 @@ public class csSkillManager : MonoBehaviour {
 
 			sklTemplates[idx].TmpltTf.localPosition = new Vector2 ( 0 , -74 * idx );
 			sklTemplates[idx].SetID(i);
+			sklTemplates[idx].IconSpr.spriteName = csWords.sklStr + i;
 			sklTemplates[idx].SetQuant(csData.Inst.GetInt(csWords.SKILL_LEVEL + i));
 			sklTemplates[idx].gameObject.SetActive(true);
 			idx++;
@@ -101,11 +107,11 @@ public class csSkillManager : MonoBehaviour {
 		string name = csData.Inst.GetSkillString(id, out expla);
 		int lv = csData.Inst.GetInt(csWords.SKILL_LEVEL + id);
 		explainLabel.text = name + " " + csWords.lvStr + lv + "\n" + expla;
-		costLabel.text = csData.Inst.GetSkillLevelUpCost(lv).ToString("0") + csWords.gdStr;
+		costLabel.text = lv >= maxLevel ? "max" : csData.Inst.GetSkillLevelUpCost(lv).ToString("0") + csWords.gdStr;
 	}
 
 	/// <summary>
-	/// Raises the selected skill's SKILL_LEVEL for its cost in gold.
+	/// Raises the selected skill's SKILL_LEVEL for its cost in gold, up to the top level.
 	/// </summary>
 	public void LevelUp() {
 		if (sklTmplt == null) {
@@ -114,6 +120,9 @@ public class csSkillManager : MonoBehaviour {
 
 		int id = sklTmplt.GetID();
 		int lv = csData.Inst.GetInt(csWords.SKILL_LEVEL + id);
+		if (lv >= maxLevel) {
+			return;
+		}
 		int cost = csData.Inst.GetSkillLevelUpCost(lv);
 		if (csData.Inst.Gold < cost) {
 			csLobbyManager.Inst.SetInfoLabel(StringUID.INFO_GOLD);

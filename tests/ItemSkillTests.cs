@@ -80,5 +80,15 @@ public class ItemSkillTests : GameTest
         skills.LevelUp();
         Assert.Equal("Not enough gold", csLobbyManager.Inst.infoLbl.text);
         Assert.Equal(2, csData.Inst.GetInt(csWords.SKILL_LEVEL + 1));
+        Assert.Equal("skill_1", Shown(1).IconSpr.spriteName);
+
+        // The top level: the cost shows "max" and a level-up spends nothing.
+        csData.Inst.Set(csWords.SKILL_LEVEL + 1, 10);
+        csData.Inst.Gold = 5000;
+        Click(Shown(1).gameObject);
+        Assert.Equal("max", Label(skills, "costLabel").text);
+        skills.LevelUp();
+        Assert.Equal(10, csData.Inst.GetInt(csWords.SKILL_LEVEL + 1));
+        Assert.Equal(5000, csData.Inst.Gold);
     }
 }

@@ -155,13 +155,16 @@ public class MercTests : GameTest
         Assert.Contains(csData.Inst.GetInt(csWords.CLASS + 1), new[] { 10, 11 });
     }
 
-    [Fact]
-    public void ALevelFiftyUnitWithTheNineJewelsBecomesTheKing()
+    [Theory]
+    [InlineData(50)]
+    [InlineData(-5)]
+    public void ALevelFiftyUnitWithTheNineJewelsBecomesTheKing(int cls)
     {
         OpenMercs(d =>
         {
             d.Set(csWords.LEVEL + 1, 50);
-            d.Set(csWords.CLASS + 1, 50);
+            d.Set(csWords.CLASS + 1, cls);
+            d.Set(csWords.CHARA_STAR + 1, 5);
             for (int i = 9; i < 18; i++) d.Set(csWords.ITEM_QUANT + i, 1);
         });
         View(1);
@@ -171,6 +174,7 @@ public class MercTests : GameTest
         Assert.Equal(-1, csData.Inst.GetInt(csWords.CLASS + 1));
         Assert.Equal(1, csData.Inst.GetInt(csWords.IS_THERE_KING));
         Assert.Equal(5, csData.Inst.GetInt(csWords.CHARA_STAR + 1));
+        Assert.Equal(csData.Inst.GetUnitLevelUpCost(50) + " gold", Label("ugoldLbl").text);
         Assert.Equal(0, csData.Inst.GetInt(csWords.ITEM_QUANT + 13));
         Assert.True(((GameObject)Scenes.Get(csLobbyManager.Inst, "kingsload")).activeSelf);
         Assert.Equal(csLobbyManager.UISTATE.MERC_VIEW, csLobbyManager.Inst.uiState);
