@@ -425,7 +425,14 @@ public class csSampleUnit : MonoBehaviour
 			// 몬스터가 0라면 전진
 			if( csBattleStat.Inst.NumOfEnemy == 0 )
 			{
-				csBattleStat.Inst.StartCoroutine("MoveForward");
+				if( csBattleManager.Inst )
+				{
+					csBattleManager.Inst.StartCoroutine("MoveForward");
+				}
+				else if( csSpecial.Inst )
+				{
+					csSpecial.Inst.StartCoroutine("MoveForward");
+				}
 			}
 		break;
 		

@@ -132,8 +132,12 @@ public class BattleTests : GameTest
         Assert.True(csData.Inst.Gold > 0);
         Headless.Run(2f);
         Assert.True(Field(csBattleStat.Inst, "nextBtn").activeInHierarchy);
-        Assert.Contains("+1 shown", Headless.Records);
+        Assert.Equal("+1 shown", Headless.Records.Last(r => r.StartsWith("+1")));
         Assert.Empty(Headless.Errors);
+        csBattleManager.Inst.BackBtn();
+        Headless.Step(2);
+        Assert.Equal("setting", Headless.LoadedScene);
+        Assert.Equal("+1 hidden", Headless.Records.Last(r => r.StartsWith("+1")));
     }
 
     [Fact]

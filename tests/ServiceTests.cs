@@ -83,31 +83,27 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void TapjoyPlacementsShowWhenReadyAndPauseTheMusic()
+    public void TapjoyConnectsAtTheStartAndItsPlacementsPauseTheMusic()
     {
-        OpenLobby();
+        Scenes.PersistentObjects();
         var music = Scenes.Make("BGM").AddComponent<AudioSource>();
         music.clip = new AudioClip { name = "bgm", length = 60f };
         music.loop = true;
         music.Play();
         TapjoyIntegration.bgmObject = music.gameObject;
         TapjoyIntegration.Init();
-        TapjoyIntegration.placementAppLaunch = null;
-        TapjoyIntegration.placementAppClose = null;
+        // Not connected yet: no app-close placement, so Quit quits at once.
+        TapjoyIntegration.Quit();
+        Assert.Contains("Quit", Headless.Records);
+        Headless.Records.Clear();
 
+        TapjoyIntegration.Init();
         TapjoyIntegration.ShowPlacementAppLaunch();
         Assert.Contains("placement Direct Play Video", Headless.Records);
         Assert.False(music.isPlaying);
         Headless.Step(1);
         Assert.True(music.isPlaying);
 
-        TapjoyIntegration.Quit();
-        Assert.Contains("Quit", Headless.Records);
-        Headless.Records.Clear();
-
-        TapjoyIntegration.Init();
-        TapjoyIntegration.placementAppClose = TJPlacement.CreatePlacement("Insufficient Currency");
-        TapjoyIntegration.placementAppClose.RequestContent();
         TapjoyIntegration.Quit();
         Assert.Contains("placement Insufficient Currency", Headless.Records);
         Assert.DoesNotContain("Quit", Headless.Records);
@@ -125,20 +121,10 @@ public class ServiceTests : GameTest
         OpenLobby(d => d.Set(csWords.TUTORIAL, 0));
         AndroidTwitterManager.instance.CompletePost(true);
         Assert.DoesNotContain(Headless.Records, r => r.StartsWith("toast"));
+        for (int i = 0; i < 2; i++) { Headless.LoadScene("setting"); Headless.Step(2); }
         AndroidTwitterManager.instance.CompletePost(false);
         Assert.Equal(toast, Headless.Records.Last());
-    }
-
-    [Fact]
-    public void ThePlusOneButtonShowsAndHides()
-    {
-        OpenLobby();
-        csGooglePlusButton.Inst.ShowBtn();
-        Assert.Equal("+1 shown", Headless.Records.Last());
-        csGooglePlusButton.Inst.ShowBtn();
-        Assert.Equal("+1 shown", Headless.Records.Last());
-        csGooglePlusButton.Inst.HideBtn();
-        Assert.Equal("+1 hidden", Headless.Records.Last());
+        Assert.Single(Headless.Records, r => r.StartsWith("toast"));
     }
 
     [Fact]
@@ -149,13 +135,13 @@ public class ServiceTests : GameTest
         csData.Inst.Set(csWords.TUTORIAL, 0);
         csData.Inst.sceneName = "battle";
         Headless.LoadScene("load");
-        Headless.Step(3);
+        Headless.Run(2.5f);
         csSampleUnit attacker = Scenes.SampleUnit("Player", 0);
         csSampleUnit target = Scenes.SampleUnit("Enemy", 6);
         attacker.GetStatSc().SetStat(100, 20, 0, 0, 0, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, 0, 0, 0, 0);
         target.GetStatSc().SetStat(50, 5, 3, 0, 0, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, 0, 0, 0, 0);
         target.GetStatSc().CHP = 50;
-        csBattleStat.Inst.NumOfEnemy = 7;
+        csBattleStat.Inst.NumOfEnemy = 1;
 
         attacker.Attack(6);
         Assert.Equal(50 - 17, target.GetStatSc().CHP);
@@ -173,6 +159,7 @@ public class ServiceTests : GameTest
         Assert.Equal(0, target.GetStatSc().CHP);
         Assert.Null(csSampleGrid.Inst.GridUnits[6]);
         Assert.False(target.gameObject.activeSelf);
+        Assert.Equal(csBattleStat.GAME_STATE.MOVE, csBattleStat.Inst.gState);
         attacker.Attack(6);
         Assert.Empty(Headless.Errors);
     }

@@ -75,6 +75,7 @@ public class SpecialTests : GameTest
     {
         OpenSpecial(8);
         Assert.Equal("special", Headless.LoadedScene);
+        Assert.Equal("1", ((UILabel)Scenes.Get(csSpecial.Inst, "waveLbl")).text);
         Headless.Run(3f);
         int firstHp = Cells[6].GetStatSc().MHP;
         for (int i = 0; i < 3000 && csSpecial.Inst.VicNum < 2; i++)

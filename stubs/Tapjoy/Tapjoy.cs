@@ -1,5 +1,6 @@
 // Stand-in for the Tapjoy ad and offer service, which holds the gem balance: a balance in memory
-// that starts at 0 with each run of the game. Every call answers through Tapjoy's events. The offer
+// that starts at 0 with each run of the game. The service connects on its own, once, on its first
+// frame. Every call answers through Tapjoy's events. The offer
 // wall earns nothing. A placement's request makes it ready; showing it fires shown, and it is
 // dismissed on the next frame.
 using System;
@@ -34,6 +35,7 @@ namespace TapjoyUnity
             TapjoyService.Instance.balance += amount;
             OnAwardCurrencyResponse?.Invoke(currency, TapjoyService.Instance.balance);
         }
+        internal static void Connect() { OnConnectSuccess?.Invoke(); }
         public static void ShowOffers()
         {
             Headless.Record("offer wall");
@@ -98,6 +100,8 @@ namespace TapjoyUnity
                 return inst;
             }
         }
+
+        void Start() { Tapjoy.Connect(); }
 
         void Update()
         {
