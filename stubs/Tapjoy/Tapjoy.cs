@@ -1,8 +1,7 @@
 // Stand-in for the Tapjoy ad and offer service, which holds the gem balance: a balance in memory
 // that starts at 0 with each run of the game. The service connects on its own, once, on its first
-// frame. Every call answers through Tapjoy's events. The offer
-// wall earns nothing. A placement's request makes it ready; showing it fires shown, and it is
-// dismissed on the next frame.
+// frame. Every call answers through Tapjoy's events. The offer wall earns nothing. A placement's
+// request makes it ready; showing it fires shown, and it is dismissed on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
