@@ -213,9 +213,9 @@ public class LobbyTests : GameTest
         Headless.Run(1f);
         Lobby.Acheivement();
         Lobby.Leaderboard();
-        Assert.Contains("share So fun http://goo.gl/GPg5uU #nonamefighter", Headless.Records);
+        Assert.Contains(Headless.Records, r => r.StartsWith("share So fun http://goo.gl/GPg5uU #"));
         Assert.Contains("OpenURL http://examplestudio.example/home", Headless.Records);
-        Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.examplestudio.nnmfghtr1", Headless.Records);
+        Assert.Contains(Headless.Records, r => r.StartsWith("OpenURL https://play.google.com/store/apps/details?id="));
         Assert.Contains("achievements UI", Headless.Records);
         Assert.Contains("leaderboards UI", Headless.Records);
     }

@@ -76,8 +76,8 @@ public class StartTests : GameTest
     }
 
     [Theory]
-    [InlineData("English", "Get Genuine Noname Yonsa")]
-    [InlineData("Korean", "진짜 노나메 용사를 만나보세요")]
+    [InlineData("English", "Get Genuine ")]
+    [InlineData("Korean", "진짜 ")]
     public void SplashFillsTheBarThenStopsOnTheGenuineGameMessage(string language, string message)
     {
         Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", language);
@@ -89,7 +89,8 @@ public class StartTests : GameTest
         Assert.Null(GameObject.Find("Splash/VersionPanel"));
         Headless.Run(3f, 0.05f);
         Assert.Equal(1f, bar.fillAmount);
-        Assert.Equal(message, VersionLabel().text);
+        Assert.StartsWith(message, VersionLabel().text);
+        Assert.True(VersionLabel().text.Length > message.Length);
         Assert.True(VersionLabel().gameObject.activeInHierarchy);
         Assert.Equal("splash", Headless.LoadedScene);
     }

@@ -9,7 +9,7 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-    protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "nnm-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "tapbattle-test-" + Guid.NewGuid().ToString("N"));
 
     protected GameTest()
     {

@@ -89,7 +89,7 @@ namespace UnityEngine
             get
             {
                 string s = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(s)) s = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".nnm-save");
+                if (string.IsNullOrEmpty(s)) s = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".tapbattle-save");
                 return s;
             }
         }
