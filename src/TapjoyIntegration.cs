@@ -79,7 +79,7 @@ public class TapjoyIntegration
 	
 	#region Event Hanlerds
 	private static void HandleOnOffersResponseFailure(string error)
-	{ ShowMessage("HandleOnOffersResponseFailure:" + error); }
+	{ ShowMessage("HandleOnOffersResponseFailure:{0}", error); }
 	
 	private static void HandleOnOffersResponse()
 	{ 	
@@ -140,7 +140,7 @@ public class TapjoyIntegration
 	private static void HandleOnPlacementContentReady (TJPlacement placement)
 	{ 
 		ShowMessage("HandleOnPlacementContentReady({0})", placement.GetName()); 
-		placementAppLaunch.ShowContent();
+		if(placement == placementAppLaunch) placementAppLaunch.ShowContent();
 	}
 	
 	private static void HandleOnPlacementContentShow (TJPlacement placement)

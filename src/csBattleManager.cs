@@ -20,7 +20,7 @@ public class csBattleManager : MonoBehaviour {
 	}
 
 	[HideInInspector]
-	public csPanel[] panelScs = new csPanel[6];
+	public csPanel[] panelScs = new csPanel[5];
 	/// <summary>
 	/// Slot positions for the panel queue, index 0 being the panel a tap is judged against;
 	/// panelVecs2 is the same column reversed for the downward layout.

@@ -138,7 +138,8 @@ public class csBattleStat : MonoBehaviour {
 		
 		if(pORe == 0) {
 			while(true) {
-				trgtUnit = drawHolder[Random.Range(0, drawHolder.Length - hit)];
+				int drawn = Random.Range(0, drawHolder.Length - hit);
+				trgtUnit = drawHolder[drawn];
 				if(csGrid.Inst.GridUnits[trgtUnit + 6]) return trgtUnit + 6;
 				else {
 					if(hit == 6) {
@@ -153,14 +154,15 @@ public class csBattleStat : MonoBehaviour {
 					} else {
 						hit += 1;
 						int temp = drawHolder[drawHolder.Length - hit];
-						drawHolder[drawHolder.Length - hit] = drawHolder[trgtUnit];
-						drawHolder[trgtUnit] = temp;
+						drawHolder[drawHolder.Length - hit] = drawHolder[drawn];
+						drawHolder[drawn] = temp;
 					}
 				}
 			}
 		} else {
 			while(true) {
-				trgtUnit = drawHolder[Random.Range(0, drawHolder.Length - hit)];
+				int drawn = Random.Range(0, drawHolder.Length - hit);
+				trgtUnit = drawHolder[drawn];
 				if(csGrid.Inst.GridUnits[trgtUnit]) return trgtUnit;
 				else {
 					if(hit == 6) {
@@ -174,8 +176,8 @@ public class csBattleStat : MonoBehaviour {
 					} else {
 						hit += 1;
 						int temp = drawHolder[drawHolder.Length - hit];
-						drawHolder[drawHolder.Length - hit] = drawHolder[trgtUnit];
-						drawHolder[trgtUnit] = temp;
+						drawHolder[drawHolder.Length - hit] = drawHolder[drawn];
+						drawHolder[drawn] = temp;
 					}
 				}
 			}

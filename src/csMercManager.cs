@@ -144,8 +144,8 @@ public class csMercManager : MonoBehaviour
     public void ArrangeCharaInMrcBox()
     {
         int numTemplate = 0;
-        // Rows start at y = 160 and step down 75 each, e.g. the third merc sits at 10.
-        float locationY = 160f;
+        // Rows start at y = 180 and step down 75 each, e.g. the third merc sits at 30.
+        float locationY = 180f;
         for (int id = 1; id <= csData.Inst.MaxChar; id++)
         {
             if (csData.Inst.GetInt(csWords.TRUE_ID + id) == 1) //if is not false id
@@ -315,8 +315,7 @@ public class csMercManager : MonoBehaviour
         csLobbyManager.Inst.GoldUpdate();
         csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
 
-        // The new row goes below the existing ones: with 4 templates, y = 180 - 300 = -120. Rows
-        // here start at 180, while ArrangeCharaInMrcBox starts at 160.
+        // The new row goes below the existing ones: with 4 templates, y = 180 - 300 = -120.
         float locationY = 180f;
         locationY -= mrcTemplates.Count * 75;
 

@@ -32,10 +32,12 @@ public class csMusic : MonoBehaviour
 				for(int i=0 ; i<clips.Length ; i ++){
 					PlaySound(i, true, 1f);
 				}
+				yield break;
 			}else if(csSpecial.Inst){
 				for(int i=0 ; i<clips.Length ; i ++){
 					PlaySound(i, true, 1f);
 				}
+				yield break;
 			}
 			
 			yield return null;

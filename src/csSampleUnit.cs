@@ -102,8 +102,8 @@ public class csSampleUnit : MonoBehaviour
 		
 		// Damage can kill the target, and Death nulls its cell in csSampleGrid, so the cell is checked
 		// again before the status effects touch it.
-		if( !csSampleGrid.Inst.GridUnits[locNum] ) return;
-		csSampleGrid.Inst.GridUnits[locNum].armorPenetQuant = 0;
+		bool targetAlive = csSampleGrid.Inst.GridUnits[locNum];
+		if( targetAlive ) csSampleGrid.Inst.GridUnits[locNum].armorPenetQuant = 0;
 		
 		// isBuffed가 true 상태이면 뺀다.
 		if(isBuffed)
@@ -112,25 +112,25 @@ public class csSampleUnit : MonoBehaviour
 		}
 		
 		// 스페셜 어택이 있는지 조사
-		if( statSc.IsSleepEnemy > 0 && !csSampleGrid.Inst.GridUnits[locNum].sleeping )
+		if( targetAlive && statSc.IsSleepEnemy > 0 && !csSampleGrid.Inst.GridUnits[locNum].sleeping )
 		{
 			// 잠재우기
 			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 0, statSc.IsSleepEnemy );
 		}
 		
-		if( statSc.IsParalyzeEnemy > 0 && !csSampleGrid.Inst.GridUnits[locNum].paralyzing )
+		if( targetAlive && statSc.IsParalyzeEnemy > 0 && !csSampleGrid.Inst.GridUnits[locNum].paralyzing )
 		{
 			// 마비시키기
 			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 1, statSc.IsParalyzeEnemy );
 		}
 		
-		if( statSc.BleedDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].bleeding )
+		if( targetAlive && statSc.BleedDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].bleeding )
 		{
 			// 출혈대미지 입히기
 			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 2, Mathf.RoundToInt(a * statSc.BleedDmgRate) );
 		}
 		
-		if( statSc.PoisonDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].poisoning )
+		if( targetAlive && statSc.PoisonDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].poisoning )
 		{
 			// 중독 대미지 입히기
 			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 3, 

@@ -1,6 +1,6 @@
 public class csSpecial : UnityEngine.MonoBehaviour {
     public bool isReady;
-    [UnityEngine.HideInInspector] public csPanel[] panelScs = new csPanel[6];
+    [UnityEngine.HideInInspector] public csPanel[] panelScs = new csPanel[5];
     #region value
     readonly UnityEngine.Vector2[] panelVecs = new UnityEngine.Vector2[] {
         new UnityEngine.Vector2(0, 36), new UnityEngine.Vector2(0, -36), new UnityEngine.Vector2(0, -108),new UnityEngine.Vector2(0, -180),new UnityEngine.Vector2(0, -252)
@@ -1186,8 +1186,7 @@ public class csSpecial : UnityEngine.MonoBehaviour {
                                 } else if (ran < 0.59) {
                                     treasures.Add(UnityEngine.Random.Range(csData.Inst.RING1_RANGE[0], csData.Inst.RING1_RANGE[1]));
                                 } else if (ran < 0.787) {
-                                    // This draw spans from RING2_RANGE[0] to RING3_RANGE[1].
-                                    treasures.Add(UnityEngine.Random.Range(csData.Inst.RING2_RANGE[0], csData.Inst.RING3_RANGE[1]));
+                                    treasures.Add(UnityEngine.Random.Range(csData.Inst.RING2_RANGE[0], csData.Inst.RING2_RANGE[1]));
                                 } else if (ran < 0.921) {
                                     treasures.Add(UnityEngine.Random.Range(csData.Inst.RING3_RANGE[0], csData.Inst.RING3_RANGE[1]));
                                 } else if (ran < 0.992) {
@@ -1232,7 +1231,7 @@ public class csSpecial : UnityEngine.MonoBehaviour {
                                 } else if (ran < 0.59) {
                                     treasures.Add(UnityEngine.Random.Range(csData.Inst.RING1_RANGE[0], csData.Inst.RING1_RANGE[1]));
                                 } else if (ran < 0.787) {
-                                    treasures.Add(UnityEngine.Random.Range(csData.Inst.RING2_RANGE[0], csData.Inst.RING3_RANGE[1]));
+                                    treasures.Add(UnityEngine.Random.Range(csData.Inst.RING2_RANGE[0], csData.Inst.RING2_RANGE[1]));
                                 } else if (ran < 0.921) {
                                     treasures.Add(UnityEngine.Random.Range(csData.Inst.RING3_RANGE[0], csData.Inst.RING3_RANGE[1]));
                                 } else if (ran < 0.992) {

@@ -38,9 +38,9 @@ public class csStatistic : MonoBehaviour
         int death = csData.Inst.GetInt(csWords.DEATH);
         int colChar = GetSumChara();
 
-        // Float division, so zero total taps gives NaN rather than an exception. The "p" format
-        // then multiplies by 100, so 45 of 60 taps shows as 75.00 %.
-        float stRate = (float)succTap / (float)totTap;
+        // Zero total taps shows 0 %. The "p" format multiplies by 100, so 45 of 60 taps shows as
+        // 75.00 %.
+        float stRate = totTap > 0 ? (float)succTap / (float)totTap : 0f;
 
         // Only English and Korean are handled. For any other language, no label is written and the
         // labels keep their previous text.
@@ -56,10 +56,9 @@ public class csStatistic : MonoBehaviour
                 lbls[4].text = "[ffff00]success rate : [-]" + stRate.ToString("p");
                 lbls[5].text = "[ffff00]kill : [-]" + kill.ToString("0");
                 lbls[6].text = "[ffff00]death : [-]" + death.ToString("0");
-                // Zero deaths gives Infinity, or NaN when kills are also zero, instead of an
-                // exception. The "n" format shows two decimals, so 7 kills and 2 deaths reads
-                // 3.50.
-                lbls[7].text = "[ffff00]kill death ratio: [-]" + ((float)kill / (float)death).ToString("n");
+                // Zero deaths count as one, so the ratio shows the kills. The "n" format shows two
+                // decimals, so 7 kills and 2 deaths reads 3.50.
+                lbls[7].text = "[ffff00]kill death ratio: [-]" + ((float)kill / (float)(death > 0 ? death : 1)).ToString("n");
                 break;
 
             case LanguageUID.KOREAN:
@@ -71,7 +70,7 @@ public class csStatistic : MonoBehaviour
                 lbls[4].text = "[ffff00]성공률 : [-]" + stRate.ToString("p");
                 lbls[5].text = "[ffff00]킬 : [-]" + kill.ToString("0");
                 lbls[6].text = "[ffff00]데스 : [-]" + death.ToString("0");
-                lbls[7].text = "[ffff00]킬 데스 비율 : [-]" + ((float)kill / (float)death).ToString("n");
+                lbls[7].text = "[ffff00]킬 데스 비율 : [-]" + ((float)kill / (float)(death > 0 ? death : 1)).ToString("n");
                 break;
         }
     }

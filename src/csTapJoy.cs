@@ -34,10 +34,10 @@ public class csTapjoy : MonoBehaviour
     #region Unity lifecycle methods
 
     /// <summary>
-    /// The subscriptions are made in Start but removed in OnDisable. If the object is re-enabled
-    /// without Start running again, the handlers stay detached.
+    /// The subscriptions are made in OnEnable and removed in OnDisable, so a re-enabled object
+    /// listens again.
     /// </summary>
-    private void Start()
+    private void OnEnable()
     {
         // Add any listeners to Tapjoy events here.
         Tapjoy.OnConnectSuccess += HandleOnConnectSuccess;

@@ -254,31 +254,31 @@ public class csUnit : MonoBehaviour
         }
 
         // The target may have died in Damage, which nulls its grid slot, so the slot is checked
-        // again before it is used.
-        if (!csGrid.Inst.GridUnits[locNum]) return;
-        csGrid.Inst.GridUnits[locNum].armorPenetQuant = 0;
+        // again before it is used; the attacker's own effects below run either way.
+        bool targetAlive = csGrid.Inst.GridUnits[locNum];
+        if (targetAlive) csGrid.Inst.GridUnits[locNum].armorPenetQuant = 0;
 
         // An attack buff lasts for one attack.
         if (bufAtk != 0)
         {
             RemoveBuff();
         }
-        if (statSc.IsSleepEnemy > 0)
+        if (targetAlive && statSc.IsSleepEnemy > 0)
         {
             csGrid.Inst.GridUnits[locNum].SpecialAttack(
                 0, statSc.IsSleepEnemy);
         }
-        if (statSc.IsParalyzeEnemy > 0)
+        if (targetAlive && statSc.IsParalyzeEnemy > 0)
         {
             csGrid.Inst.GridUnits[locNum].SpecialAttack(
                 1, statSc.IsParalyzeEnemy);
         }
-        if (statSc.BleedDmgRate > 0f)
+        if (targetAlive && statSc.BleedDmgRate > 0f)
         {
             csGrid.Inst.GridUnits[locNum].SpecialAttack(
                 2, Mathf.RoundToInt(tempAtk * statSc.BleedDmgRate));
         }
-        if (statSc.PoisonDmgRate > 0f)
+        if (targetAlive && statSc.PoisonDmgRate > 0f)
         {
             csGrid.Inst.GridUnits[locNum].SpecialAttack(
                 3, Mathf.RoundToInt(statSc.PoisonDmgRate * 

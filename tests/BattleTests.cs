@@ -295,11 +295,47 @@ public class BattleTests : GameTest
         Assert.Contains("play death", Headless.Records);
         Assert.Contains("play victory", Headless.Records);
 
+        // More music channels than clips: each clip still starts once.
+        var musicGo = Scenes.Make("Music2", null, false);
+        var music = musicGo.AddComponent<csMusic>();
+        Scenes.Set(music, "channelCount", 2);
+        Scenes.Set(music, "clips", new[] { new AudioClip { name = "battle2", length = 60f } });
+        musicGo.SetActive(true);
+        Headless.Step(3);
+        Assert.Single(Headless.Records, r => r == "play battle2");
+
         Restart();
         OpenBattle(0, 1, d => { d.Set(csWords.SFX, 1); d.Set(csWords.MUSIC, 1); });
         Headless.Run(2.5f);
         Tap(true);
         Assert.DoesNotContain("play right", Headless.Records);
         Assert.DoesNotContain("play battle", Headless.Records);
+    }
+
+    [Fact]
+    public void EachSidesTargetIsDrawnEvenlyFromItsOccupiedSlots()
+    {
+        OpenBattle(0, 1);
+        Headless.Run(2.5f);
+        for (int i = 7; i < 11; i++) Cells[i] = null;
+        foreach (int[] occupied in new[] { new[] { 4, 5 }, new[] { 6, 11 } })
+        {
+            int[] drawn = Enumerable.Range(0, 3000).Select(n => csBattleStat.Inst.GetTarget(occupied[0] < 6 ? 1 : 0)).ToArray();
+            Assert.All(occupied, slot => Assert.InRange(drawn.Count(t => t == slot), 1350, 1650));
+        }
+    }
+
+    [Fact]
+    public void AKillingBlowStillUsesUpTheAttackBuff()
+    {
+        OpenBattle(0, 1);
+        Headless.Run(2.5f);
+        csUnit hero = Cells[5];
+        hero.BuffAttack(50);
+        Cells[6].GetStatSc().LCK = 0;
+        Cells[6].GetStatSc().CHP = 1;
+        hero.Attack(6);
+        Assert.Null(Cells[6]);
+        Assert.Equal(0, (int)Scenes.Get(hero, "bufAtk"));
     }
 }

@@ -154,6 +154,9 @@ public class LobbyTests : GameTest
         Headless.Run(1f);
         Assert.False(Lobby.infoLbl.gameObject.activeSelf);
 
+        // The gem service's listener is switched off and on again, then still hears the award.
+        csTapjoy.Inst.enabled = false;
+        csTapjoy.Inst.enabled = true;
         Lobby.ShowAd();
         Assert.Equal("+10", Lobby.awardLbl.text);
         Assert.Equal("10", Lobby.redgemLbl.text);

@@ -98,6 +98,12 @@ public class ServiceTests : GameTest
         Headless.Records.Clear();
 
         TapjoyIntegration.Init();
+        // The balance request reaches the service, which connects on its first frame and readies
+        // the app-close placement; that one waits for Quit and is not shown.
+        csTapjoy.Inst.GetCurrencyBalance();
+        Headless.Step(1);
+        Assert.Empty(Headless.Errors);
+        Assert.Empty(Headless.Records);
         TapjoyIntegration.ShowPlacementAppLaunch();
         Assert.Contains("placement Direct Play Video", Headless.Records);
         Assert.False(music.isPlaying);
