@@ -3,13 +3,13 @@ using System.Collections;
 
 public class csSampleUnit : MonoBehaviour
 {
-	public enum UNITSTATE1
+	public enum UNITSTATE
 	{
 		IDLE,
 		DEATH
 	}
 	
-	public UNITSTATE1 unitState;
+	public UNITSTATE unitState;
 	
 	// 캐릭터의 위치(0 ~ 5)
 	public int loc;
@@ -86,19 +86,19 @@ public class csSampleUnit : MonoBehaviour
 		if ( sleeping || paralyzing ) return;		
 		// An empty target cell ends the attack before any animation, damage or status effect.
 		if( !csSampleGrid.Inst.GridUnits[locNum] ) return;
-		if( unitState == UNITSTATE1.DEATH ) return;
+		if( unitState == UNITSTATE.DEATH ) return;
 		
 		// attack animation
 		ani.Play();
 		
 		// 공격력 계산
-		int a = GetAtk();
+		int atk = GetAtk();
 		
 		// 방어력 무시		
 		csSampleGrid.Inst.GridUnits[locNum].armorPenetQuant = statSc.ArmorPenet;
 		
 		// 상대에게 피해를 입힌다.
-		csSampleGrid.Inst.GridUnits[locNum].Damage(a, statSc.IsIgnoreDef);
+		csSampleGrid.Inst.GridUnits[locNum].Damage(atk, statSc.IsIgnoreDef);
 		
 		// Damage can kill the target, and Death nulls its cell in csSampleGrid, so the cell is checked
 		// again before the status effects touch it.
@@ -127,7 +127,7 @@ public class csSampleUnit : MonoBehaviour
 		if( targetAlive && statSc.BleedDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].bleeding )
 		{
 			// 출혈대미지 입히기
-			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 2, Mathf.RoundToInt(a * statSc.BleedDmgRate) );
+			csSampleGrid.Inst.GridUnits[locNum].SpecialAttack( 2, Mathf.RoundToInt(atk * statSc.BleedDmgRate) );
 		}
 		
 		if( targetAlive && statSc.PoisonDmgRate > 0 && !csSampleGrid.Inst.GridUnits[locNum].poisoning )
@@ -177,28 +177,28 @@ public class csSampleUnit : MonoBehaviour
 	/// </summary>
 	int GetAtk()
 	{
-		float a = statSc.ATK + bufAtk;
-		Debug.Log("1 : " + a);
-		var b = Random.Range(0f, 100f);
+		float atk = statSc.ATK + bufAtk;
+		Debug.Log("1 : " + atk);
+		var ran = Random.Range(0f, 100f);
 		
 		// LCK raises both this unit's crit chance here and its dodge chance in Damage, out of 100.
-		if( b < (statSc.LCK + statSc.CriRate))
+		if( ran < (statSc.LCK + statSc.CriRate))
 		{
-			a *= 2;
-			a *= statSc.CriDmg;
+			atk *= 2;
+			atk *= statSc.CriDmg;
 		}
 		
-		Debug.Log("2 : " + a);
+		Debug.Log("2 : " + atk);
 		
 		if( statSc.AddHealRate > 0 )
 		{			
-			float c = a * statSc.AddHealRate; 
-			var d = Mathf.RoundToInt(c);
+			float healQuant = atk * statSc.AddHealRate; 
+			var healInt = Mathf.RoundToInt(healQuant);
 			
-			Heal(d);			
+			Heal(healInt);			
 		}
 		
-		var atkDmg = (float) a * statSc.AddDmgRate;
+		var atkDmg = atk * statSc.AddDmgRate;
 		Debug.Log("3 : " + atkDmg + ": add :" + statSc.AddDmgRate );
 		
 		return Mathf.RoundToInt(atkDmg);
@@ -341,15 +341,15 @@ public class csSampleUnit : MonoBehaviour
 	// 실제 대미지를 입히기
 	public void Damage(float dmg, bool isIgnoreDef)
 	{		
-		if( unitState == UNITSTATE1.DEATH ) return;
+		if( unitState == UNITSTATE.DEATH ) return;
 		
 		// Any damage call wakes a sleeping unit, even one that is then dodged.
 		if( sleeping ) sleeping = false;
 		
 		// 회피율 계산
-		var a = Random.Range(0f, 100f);
+		var ran = Random.Range(0f, 100f);
 		
-		if( a < statSc.LCK )
+		if( ran < statSc.LCK )
 		{
 			// 회피했다.
 			StartCoroutine( csHUDManager.Inst.HUDUpdate( chTf, Color.magenta, "MISS") );			
@@ -403,8 +403,8 @@ public class csSampleUnit : MonoBehaviour
 	{
 		// Guards against a second Death call counting the unit twice in the enemy or player
 		// totals.
-		if( unitState == UNITSTATE1.DEATH ) return;		
-		unitState = UNITSTATE1.DEATH;		
+		if( unitState == UNITSTATE.DEATH ) return;		
+		unitState = UNITSTATE.DEATH;		
 		
 		// 가비지 컬렉터 부하를 높이지 않고 Grid에서 Null처리만 해준다.
 		csSampleGrid.Inst.GridUnits[loc] = null;
@@ -452,12 +452,12 @@ public class csSampleUnit : MonoBehaviour
 	
 	public void UpdateHP()
 	{		
-		float a = (float)statSc.CHP;		
-		float b = (float)statSc.MHP;
-		float c = a / b;
+		float chp = statSc.CHP;		
+		float mhp = statSc.MHP;
+		float ratio = chp / mhp;
 		
 		// Clips the HP bar width to the CHP/MHP ratio, e.g. 45/60 shows 0.75 of the bar.
-		hpSpr.ClipRect = new Rect(0f, 0f, c, 1f);		
+		hpSpr.ClipRect = new Rect(0f, 0f, ratio, 1f);		
 	}
 	
 	void CreateGoldSprite()

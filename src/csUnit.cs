@@ -348,12 +348,12 @@ public class csUnit : MonoBehaviour
     /// </summary>
     int GetAtk()
     {
-        float tempInt = statSc.ATK + bufAtk;
+        float atk = statSc.ATK + bufAtk;
         float ran = UnityEngine.Random.Range(0f, 100f);
         if (ran < statSc.LCK + statSc.CriRate + bufCri)
         {
-            tempInt *= 2;
-            tempInt *= statSc.CriDmg;
+            atk *= 2;
+            atk *= statSc.CriDmg;
             if (bufCri != 0)
             {
                 // A crit buff is used up by the first crit it helps.
@@ -363,13 +363,13 @@ public class csUnit : MonoBehaviour
         if (statSc.AddHealRate > 0f)
         {
             // Healing is based on the pre-AddDmgRate amount, e.g. 40 × 0.1 = heal 4.
-            float healQuant = tempInt * statSc.AddHealRate;
+            float healQuant = atk * statSc.AddHealRate;
             int healInt = Mathf.RoundToInt(healQuant);
             Heal(healInt);
         }
-        float fltInt = tempInt * statSc.AddDmgRate;
+        float atkDmg = atk * statSc.AddDmgRate;
         // AddDmgRate multiplies the result, so 0 gives 0 damage and 1 leaves it unchanged.
-        return Mathf.RoundToInt(fltInt);
+        return Mathf.RoundToInt(atkDmg);
     }
 
     public void Heal(int healQuant)
