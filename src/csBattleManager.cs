@@ -69,8 +69,8 @@ public class csBattleManager : MonoBehaviour {
 	private void Awake () {
 		skAtkSc = GetComponent<csSkillAttack>();
 		// The tutorial object is kept only when the TUTORIAL flag is 1 and the current language is
-		// not 0.
-		if(csData.Inst.GetInt(csWords.TUTORIAL) != 1 || Linguist.instance.currentLanguage == 0){
+		// not English.
+		if(csData.Inst.GetInt(csWords.TUTORIAL) != 1 || Linguist.instance.currentLanguage == LanguageUID.ENGLISH){
 			GameObject go = GameObject.FindWithTag("Tutorial");
 			Destroy(go);
 		}
@@ -162,35 +162,35 @@ public class csBattleManager : MonoBehaviour {
 				unitSc.IsBoss = true;
 
 				string[] unitStat = csData.Inst.GetEnemyStat(csData.Inst.Chapter * 10 + csData.Inst.Stage + 1);
-				// Boss base rates come from an enemy row scaled by fixed multipliers, and its
-				// attack and defence come from a separate boss row, two per chapter.
-				int hitRate = int.Parse(unitStat[0]) * 4;
-				int avoidRate = int.Parse(unitStat[1]) * 2;
-				int dodgeRate = int.Parse(unitStat[2]) * 2;
-				int moveRate = int.Parse(unitStat[4]) * 3;
+				// A boss's hp, attack, defence and gold come from an enemy row scaled by fixed
+				// multipliers, and the rest from a separate boss row, two per chapter.
+				int hp = int.Parse(unitStat[0]) * 4;
+				int atk = int.Parse(unitStat[1]) * 2;
+				int def = int.Parse(unitStat[2]) * 2;
+				int gold = int.Parse(unitStat[4]) * 3;
 				
 				unitStat = csData.Inst.GetBossStat(csData.Inst.Chapter * 2);
-				int pAtk = int.Parse(unitStat[0]);
-				int pDef = int.Parse(unitStat[1]);
-				int punchAtk = int.Parse(unitStat[2]);
-				int punchDef = int.Parse(unitStat[3]);
-				float critRate = float.Parse(unitStat[4]);
-				float doubleRate = float.Parse(unitStat[5]);
-				float punchCrit = float.Parse(unitStat[6]);
-				float pDoubleRate = float.Parse(unitStat[7]);
-				float stealthRate = float.Parse(unitStat[8]);
-				int cAtkUp = int.Parse(unitStat[9]);
-				int cDefUp = int.Parse(unitStat[10]);
-				int pAtkUp = int.Parse(unitStat[11]);
-				int pDefUp = int.Parse(unitStat[12]);
+				int lck = int.Parse(unitStat[0]);
+				int sleep = int.Parse(unitStat[1]);
+				int paral = int.Parse(unitStat[2]);
+				int berser = int.Parse(unitStat[3]);
+				float addDmg = float.Parse(unitStat[4]);
+				float cri = float.Parse(unitStat[5]);
+				float heal = float.Parse(unitStat[6]);
+				float poison = float.Parse(unitStat[7]);
+				float bleed = float.Parse(unitStat[8]);
+				int douatk = int.Parse(unitStat[9]);
+				int rowatk = int.Parse(unitStat[10]);
+				int colatk = int.Parse(unitStat[11]);
+				int ignatk = int.Parse(unitStat[12]);
 
-				unitSc.GetStatSc().SetStat(hitRate, avoidRate, dodgeRate, moveRate, pAtk, pDef, punchAtk, punchDef, critRate, doubleRate, 
-				                           punchCrit, pDoubleRate, stealthRate, cAtkUp, cDefUp, pAtkUp, pDefUp);
+				unitSc.GetStatSc().SetStat(hp, atk, def, gold, lck, sleep, paral, berser, addDmg, cri, 
+				                           heal, poison, bleed, douatk, rowatk, colatk, ignatk);
 				unitSc.UpdateHP();
 				csBattleStat.Inst.NumOfEnemy++;
 				break;
 			}
-			// The stage 6 boss uses the second boss row of the chapter (Chapter*2+1) and a move
+			// The stage 6 boss uses the second boss row of the chapter (Chapter*2+1) and a gold
 			// multiplier of 4 instead of 3.
 			if(csData.Inst.Stage == 6 && wave == 5 && i == 10) {
 				GameObject unitIn = Instantiate(Resources.Load("Unit/b")) as GameObject;
@@ -202,28 +202,28 @@ public class csBattleManager : MonoBehaviour {
 				unitSc.IsBoss = true;
 				
 				string[] unitStat = csData.Inst.GetEnemyStat(csData.Inst.Chapter * 10 + csData.Inst.Stage + 3);
-				int hitRate = int.Parse(unitStat[0]) * 4;
-				int avoidRate = int.Parse(unitStat[1]) * 2;
-				int dodgeRate = int.Parse(unitStat[2]) * 2;
-				int moveRate = int.Parse(unitStat[4]) * 4;
+				int hp = int.Parse(unitStat[0]) * 4;
+				int atk = int.Parse(unitStat[1]) * 2;
+				int def = int.Parse(unitStat[2]) * 2;
+				int gold = int.Parse(unitStat[4]) * 4;
 				
 				unitStat = csData.Inst.GetBossStat(csData.Inst.Chapter * 2 + 1);
-				int pAtk = int.Parse(unitStat[0]);
-				int pDef = int.Parse(unitStat[1]);
-				int punchAtk = int.Parse(unitStat[2]);
-				int punchDef = int.Parse(unitStat[3]);
-				float critRate = float.Parse(unitStat[4]);
-				float doubleRate = float.Parse(unitStat[5]);
-				float punchCrit = float.Parse(unitStat[6]);
-				float pDoubleRate = float.Parse(unitStat[7]);
-				float stealthRate = float.Parse(unitStat[8]);
-				int cAtkUp = int.Parse(unitStat[9]);
-				int cDefUp = int.Parse(unitStat[10]);
-				int pAtkUp = int.Parse(unitStat[11]);
-				int pDefUp = int.Parse(unitStat[12]);
+				int lck = int.Parse(unitStat[0]);
+				int sleep = int.Parse(unitStat[1]);
+				int paral = int.Parse(unitStat[2]);
+				int berser = int.Parse(unitStat[3]);
+				float addDmg = float.Parse(unitStat[4]);
+				float cri = float.Parse(unitStat[5]);
+				float heal = float.Parse(unitStat[6]);
+				float poison = float.Parse(unitStat[7]);
+				float bleed = float.Parse(unitStat[8]);
+				int douatk = int.Parse(unitStat[9]);
+				int rowatk = int.Parse(unitStat[10]);
+				int colatk = int.Parse(unitStat[11]);
+				int ignatk = int.Parse(unitStat[12]);
 				
-				unitSc.GetStatSc().SetStat(hitRate, avoidRate, dodgeRate, moveRate, pAtk, pDef, punchAtk, punchDef, critRate, doubleRate, 
-				                           punchCrit, pDoubleRate, stealthRate, cAtkUp, cDefUp, pAtkUp, pDefUp);
+				unitSc.GetStatSc().SetStat(hp, atk, def, gold, lck, sleep, paral, berser, addDmg, cri, 
+				                           heal, poison, bleed, douatk, rowatk, colatk, ignatk);
 				unitSc.UpdateHP();
 				csBattleStat.Inst.NumOfEnemy++;
 				break;
@@ -243,33 +243,33 @@ public class csBattleManager : MonoBehaviour {
 			string[] stat = csData.Inst.GetEnemyStat(unitID);
 			// The enemy row must hold at least 22 fields in this order; a short or non-numeric row
 			// throws here.
-			int _hpMax                      = int.Parse(stat[0]);
-			int _hitRate                    = int.Parse(stat[1]);
-			int _avoidRate                  = int.Parse(stat[2]);
-			int _dodgeRate                  = int.Parse(stat[3]);
-			int _pAtk                       = int.Parse(stat[4]);
-			int _pDef                       = int.Parse(stat[5]);
-			int _punchAtk                   = int.Parse(stat[6]);
-			int _punchDef                   = int.Parse(stat[7]);
-			float _critRate                 = float.Parse(stat[8]);
-			float _doubleRate               = float.Parse(stat[9]);
-			float _punchCrit                = float.Parse(stat[10]);
-			float _pDoubleRate              = float.Parse(stat[11]);
-			float _stealthRate              = float.Parse(stat[12]);
-			int _moveRate                   = int.Parse(stat[13]);
-			int _cAtkflat                   = int.Parse(stat[14]);
-			int _cDefflat                   = int.Parse(stat[15]);
-			int _pAtkflat                   = int.Parse(stat[16]);
-			int _pDefflat                   = int.Parse(stat[17]);
-			int _cAtkrate                   = int.Parse(stat[18]);
-			int _cDefrate                   = int.Parse(stat[19]);
-			int _pAtkrate                   = int.Parse(stat[20]);
-			int _pDefrate                   = int.Parse(stat[21]);
+			int _hp                         = int.Parse(stat[0]);
+			int _atk                        = int.Parse(stat[1]);
+			int _def                        = int.Parse(stat[2]);
+			int _lck                        = int.Parse(stat[3]);
+			int _gold                       = int.Parse(stat[4]);
+			int _sleep                      = int.Parse(stat[5]);
+			int _paral                      = int.Parse(stat[6]);
+			int _berser                     = int.Parse(stat[7]);
+			float _addDmg                   = float.Parse(stat[8]);
+			float _cri                      = float.Parse(stat[9]);
+			float _heal                     = float.Parse(stat[10]);
+			float _poison                   = float.Parse(stat[11]);
+			float _bleed                    = float.Parse(stat[12]);
+			int _douatk                     = int.Parse(stat[13]);
+			int _rowatk                     = int.Parse(stat[14]);
+			int _colatk                     = int.Parse(stat[15]);
+			int _ignatk                     = int.Parse(stat[16]);
+			int _immSleep                   = int.Parse(stat[17]);
+			int _immParal                   = int.Parse(stat[18]);
+			int _immBerser                  = int.Parse(stat[19]);
+			int _immPoison                  = int.Parse(stat[20]);
+			int _immBleed                   = int.Parse(stat[21]);
 
 			csStat unitStatSc = unitSC.GetStatSc();
-			unitStatSc.SetStat(_hpMax, _hitRate, _avoidRate, _dodgeRate, _pAtk, _pDef, _punchAtk, _punchDef, _critRate, _doubleRate, 
-			                   _punchCrit, _pDoubleRate, _stealthRate, _moveRate, _cAtkflat, _cDefflat, _pAtkflat, _pDefflat, _cAtkrate, _cDefrate,
-			                   _pAtkrate, _pDefrate);
+			unitStatSc.SetStat(_hp, _atk, _def, _lck, _gold, _sleep, _paral, _berser, _addDmg, _cri, 
+			                   _heal, _poison, _bleed, _douatk, _rowatk, _colatk, _ignatk, _immSleep, _immParal, _immBerser,
+			                   _immPoison, _immBleed);
 			unitSC.UpdateHP();
 			csBattleStat.Inst.NumOfEnemy++;
 		}

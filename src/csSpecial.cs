@@ -92,7 +92,7 @@ public class csSpecial : UnityEngine.MonoBehaviour {
         DeployPlayer();
         csBattleStat.Inst.GoldUpdate();
         csMapManager.Inst.StartCoroutine("MapMove");
-        ((AndroidGoogleAnalytics)SA_Singleton<AndroidGoogleAnalytics>.instance).SendView("Battle");
+        SA_Singleton<AndroidGoogleAnalytics>.instance.SendView("Battle");
         if (csData.Inst.IsSFXMute)
             csSoundManager.Inst.StopSound();
         if (csData.Inst.IsDownward)
@@ -139,16 +139,16 @@ public class csSpecial : UnityEngine.MonoBehaviour {
             for (int i = 0; i < 6; i++) {
                 // The LOCATION key holds the character number placed in grid slot i. 0 or less
                 // means the slot is empty.
-                int isTrue = csData.Inst.GetInt(csWords.LOCATION + i);
-                if (isTrue > 0) {
+                int unitNum = csData.Inst.GetInt(csWords.LOCATION + i);
+                if (unitNum > 0) {
                     csBattleStat.Inst.NumOfPlayer++;
-                    int classID = csData.Inst.GetInt(csWords.CLASS + isTrue);
-                    int wpnSpr = csData.Inst.GetInt(csWords.WEAPON_SPRITE + isTrue);
+                    int classID = csData.Inst.GetInt(csWords.CLASS + unitNum);
+                    int wpnSpr = csData.Inst.GetInt(csWords.WEAPON_SPRITE + unitNum);
                     // Each fielded character appends "star_level/" to charInfo and "weaponLevel/"
                     // to wpnInfo, in grid slot order.
-                    string charLvl = csData.Inst.GetStar(classID) + "_" + csData.Inst.GetInt(csWords.LEVEL + isTrue) + "/";
+                    string charLvl = csData.Inst.GetStar(classID) + "_" + csData.Inst.GetInt(csWords.LEVEL + unitNum) + "/";
                     csBattleStat.Inst.charInfo += charLvl;
-                    charLvl = csData.Inst.GetInt(csWords.WEAPON_LEVEL + isTrue) + "/";
+                    charLvl = csData.Inst.GetInt(csWords.WEAPON_LEVEL + unitNum) + "/";
                     csBattleStat.Inst.wpnInfo += charLvl;
                     UnityEngine.GameObject pObj = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Unit/p")) as UnityEngine.GameObject;
                     UnityEngine.Transform pTf = pObj.transform;
@@ -163,7 +163,7 @@ public class csSpecial : UnityEngine.MonoBehaviour {
                     pTf.parent = pUnit.GetRightHand();
                     pTf.localPosition = UnityEngine.Vector3.zero;
                     pUnit.classID = classID;
-                    pUnit.GetStatSc().SetStat(isTrue);
+                    pUnit.GetStatSc().SetStat(unitNum);
                 }
             }
     }
@@ -204,13 +204,13 @@ public class csSpecial : UnityEngine.MonoBehaviour {
                 int mRowatk = int.Parse(monStats[14]);
                 int mColatk = int.Parse(monStats[15]);
                 int mIgnatk = int.Parse(monStats[16]);
-                int mExtra0 = int.Parse(monStats[17]);
-                int mExtra1 = int.Parse(monStats[18]);
-                int mExtra2 = int.Parse(monStats[19]);
-                int mExtra3 = int.Parse(monStats[20]);
-                int mExtra4 = int.Parse(monStats[21]);
+                int mImmSleep = int.Parse(monStats[17]);
+                int mImmParal = int.Parse(monStats[18]);
+                int mImmBerser = int.Parse(monStats[19]);
+                int mImmPoison = int.Parse(monStats[20]);
+                int mImmBleed = int.Parse(monStats[21]);
                 csStat mStatSc = eUnit.GetStatSc();
-                mStatSc.SetStat(mHp, mAtk, mDef, mLck, mGold, mSleep, mParal, mBerser, mAddDmg, mCri, mHeal, mPoison, mBleed, mDouatk, mRowatk, mColatk, mIgnatk, mExtra0, mExtra1, mExtra2, mExtra3, mExtra4);
+                mStatSc.SetStat(mHp, mAtk, mDef, mLck, mGold, mSleep, mParal, mBerser, mAddDmg, mCri, mHeal, mPoison, mBleed, mDouatk, mRowatk, mColatk, mIgnatk, mImmSleep, mImmParal, mImmBerser, mImmPoison, mImmBleed);
                 eUnit.UpdateHP();
                 csBattleStat.Inst.NumOfEnemy++;
                 // monsterNum is never reset here, so each wave continues the numbering and gets
@@ -262,7 +262,7 @@ public class csSpecial : UnityEngine.MonoBehaviour {
         statSc.SetStat(hp, atk, def, gold, lck, sleep, paral, berser, addDmg, cri, heal, poison, bleed, douatk, rowatk, colatk, ignatk);
         bossSc.UpdateHP();
         csBattleStat.Inst.NumOfEnemy++;
-        LeanTween.move(bossTf.gameObject, csGrid.Inst.GridVecs[8], 2f).setEase(csBattleStat.Inst.easeMoveType).setOnComplete(new System.Action(ReadyToBattle));
+        LeanTween.move(bossTf.gameObject, csGrid.Inst.GridVecs[8], 2f).setEase(csBattleStat.Inst.easeMoveType).setOnComplete(ReadyToBattle);
     }
 
     // Update is called once per frame
