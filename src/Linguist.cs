@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// ENGLISH must stay 0: several scripts compare (int)currentLanguage == 0 for English.
+/// ENGLISH must stay 0: csSplash compares (int)currentLanguage == 0 for English.
 /// </summary>
 public enum LanguageUID
 {

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -122,7 +121,6 @@ public class csBattleStat : MonoBehaviour {
 	}
 
 	private int trgtUnit;
-	private static Dictionary<string, int> qe;
 	/// <summary>
 	/// The order of this array is kept between calls, so the draw order of slots carries over from
 	/// one attack to the next.
@@ -143,14 +141,12 @@ public class csBattleStat : MonoBehaviour {
 				if(csGrid.Inst.GridUnits[trgtUnit + 6]) return trgtUnit + 6;
 				else {
 					if(hit == 6) {
-						int num = 0;
 						for(int i=6 ; i<drawHolder.Length * 2 ; i++) {
 							if(csGrid.Inst.GridUnits[i]) {
-								num += 1;
 								return i;
 							}
 						}
-						if(num == 0) return -1;
+						return -1;
 					} else {
 						hit += 1;
 						int temp = drawHolder[drawHolder.Length - hit];
@@ -166,13 +162,12 @@ public class csBattleStat : MonoBehaviour {
 				if(csGrid.Inst.GridUnits[trgtUnit]) return trgtUnit;
 				else {
 					if(hit == 6) {
-						int num = 0;
 						for(int i=0 ; i<drawHolder.Length ; i++) {
 							if(csGrid.Inst.GridUnits[i]) {
 								return i;
 							}
 						}
-						if(num == 0) return -1;
+						return -1;
 					} else {
 						hit += 1;
 						int temp = drawHolder[drawHolder.Length - hit];
@@ -208,7 +203,7 @@ public class csBattleStat : MonoBehaviour {
 		death += csData.Inst.GetInt(csWords.DEATH);
 		csData.Inst.Set(csWords.DEATH, death);
 		csData.Inst.DiscoverMedal();
-		csData.Inst.Gold += (int)gold;
+		csData.Inst.Gold += gold;
 		resultGDLabel.text = gold.ToString("0") + csWords.gdStr;
 		int gd = csData.Inst.Gold - preGold;
 		if(csBattleManager.Inst) {
@@ -225,10 +220,10 @@ public class csBattleStat : MonoBehaviour {
 		
 
 		if(csBattleManager.Inst) {
-			SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent(csData.Inst.Chapter + "/" + csData.Inst.Stage, "Unit : " + charInfo, "Weapon : " + wpnInfo, (long)(csBattleStat.Inst.Turn),
+			SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent(csData.Inst.Chapter + "/" + csData.Inst.Stage, "Unit : " + charInfo, "Weapon : " + wpnInfo, csBattleStat.Inst.Turn,
 			                         "Gold : " + gd.ToString(), str);
 		} else if(csSpecial.Inst) {
-			SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Special : " + csData.Inst.Special, "Unit : " + charInfo, "Weapon : " + wpnInfo, (long)(csBattleStat.Inst.Turn),
+			SA_Singleton<AndroidGoogleAnalytics>.instance.SendEvent("Special : " + csData.Inst.Special, "Unit : " + charInfo, "Weapon : " + wpnInfo, csBattleStat.Inst.Turn,
 			                         "Gold : " + gd.ToString(), str);
 		}
 		Inst.Turn += csData.Inst.GetInt(csWords.TOTAL_TAP);

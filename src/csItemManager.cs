@@ -560,15 +560,15 @@ public class csItemManager : MonoBehaviour {
 						if (i == 0) {
 							// Language index 0 gets English labels; any other language falls back
 							// to Korean.
-							attrib += (int)Linguist.instance.currentLanguage == 0 ?
+							attrib += Linguist.instance.currentLanguage == LanguageUID.ENGLISH ?
 								"[58FA58]hp+" + stats[i] + "[-] " : "[58FA58]체력+" + stats[i] + "[-] ";
 						}
 						else if (i == 1) {
-							attrib += (int)Linguist.instance.currentLanguage == 0 ?
+							attrib += Linguist.instance.currentLanguage == LanguageUID.ENGLISH ?
 								"[FE2E2E]atk+" + stats[i] + "[-] " : "[FE2E2E]공격력+" + stats[i] + "[-] ";
 						}
 						else if (i == 2) {
-							attrib += (int)Linguist.instance.currentLanguage == 0 ?
+							attrib += Linguist.instance.currentLanguage == LanguageUID.ENGLISH ?
 								"[5882FA]def+" + stats[i] + "[-] " : "[5882FA]방어력+" + stats[i] + "[-] ";
 						}
 						else if (i == 3) {

@@ -477,7 +477,7 @@ public class csMercManager : MonoBehaviour
         }
 
         GameObject go = GameObject.FindWithTag("Player");
-        if ((bool)go) go.SetActive(false);
+        if (go) go.SetActive(false);
 
         CloseCharaInfo();
 

@@ -156,16 +156,16 @@ public class csMercTemplate : MonoBehaviour
 	//퍼센트를 곱했고. atk는 wpatk 더한값
 	public void SetDisplay()
 	{
-		string s = (int)Linguist.instance.currentLanguage == 0? "[FFFF00]hp[-] : " + (mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp).ToString("0") :
+		string s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]hp[-] : " + (mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp).ToString("0") :
 				"[FFFF00]체력[-] : " + (mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp).ToString("0");
 		hpLbl.text = s;
-		s = (int)Linguist.instance.currentLanguage == 0? "[FFFF00]atk[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0") :
+		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]atk[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0") :
 				"[FFFF00]공격[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0");
 		atkLbl.text = s;
-		s = (int)Linguist.instance.currentLanguage == 0? "[FFFF00]def[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0") :
+		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]def[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0") :
 				"[FFFF00]방어[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0");
 		defLbl.text = s;
-		s = (int)Linguist.instance.currentLanguage == 0? "[FFFF00]lck[-] : " + (lck * factors[3]).ToString("0") :
+		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]lck[-] : " + (lck * factors[3]).ToString("0") :
 				"[FFFF00]행운[-] : " + (lck * factors[3]).ToString("0");
 		lckLbl.text = s;
 	}

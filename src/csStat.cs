@@ -334,15 +334,15 @@ public class csStat : MonoBehaviour
 	{
 		// Argument order is hp, at, df, gd, lk, so gold comes before luck. The overload that takes
 		// immunities uses lk before gd.
-		mhp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)hp;
+		mhp = hp;
 		chp = mhp;
-		atk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)at;
-		def = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)df;
-		lck = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)lk;
-		gold = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)gd;
-		isSleepEnemy = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)sleep;
-		isParalyzeEnemy = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)paral;
-		isBerserker = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)bsk;
+		atk = at;
+		def = df;
+		lck = lk;
+		gold = gd;
+		isSleepEnemy = sleep;
+		isParalyzeEnemy = paral;
+		isBerserker = bsk;
 		// The rates are added to the field's current value instead of replacing it. addDmgRate
 		// starts at 1, so passing dmg = 0.2 gives 1.2.
 		addDmgRate += dmg;
@@ -351,10 +351,10 @@ public class csStat : MonoBehaviour
 		poisonDmgRate += poi;
 		bleedDmgRate += blee;
 		// Only an exact 1 sets a flag. Any other value, such as 2, leaves it false.
-		isDoubleAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((douatk == 1) ? true : false);
-		isRowAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((rowatk == 1) ? true : false);
-		isColumnAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((colatk == 1) ? true : false);
-		isIgnoreDef = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((ignatk == 1) ? true : false);
+		isDoubleAtk = (douatk == 1) ? true : false;
+		isRowAtk = (rowatk == 1) ? true : false;
+		isColumnAtk = (colatk == 1) ? true : false;
+		isIgnoreDef = (ignatk == 1) ? true : false;
 	}
 	
 	/// <summary>
@@ -367,30 +367,30 @@ public class csStat : MonoBehaviour
 	{
 		// Argument order is hp, at, df, lk, gd, which is the reverse of the overload above for
 		// luck and gold.
-		mhp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)hp;
+		mhp = hp;
 		chp = mhp;
-		atk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)at;
-		def = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)df;
-		lck = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)lk;
-		gold = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)gd;
-		isSleepEnemy = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)sleep;
-		isParalyzeEnemy = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)paral;
-		isBerserker = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)bsk;
+		atk = at;
+		def = df;
+		lck = lk;
+		gold = gd;
+		isSleepEnemy = sleep;
+		isParalyzeEnemy = paral;
+		isBerserker = bsk;
 		// The rates add onto existing values, as in the other overload.
 		addDmgRate += dmg;
 		criRate += cri;
 		addHealRate += heal;
 		poisonDmgRate += poi;
 		bleedDmgRate += blee;
-		isDoubleAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((douatk == 1) ? true : false);
-		isRowAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((rowatk == 1) ? true : false);
-		isColumnAtk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((colatk == 1) ? true : false);
-		isIgnoreDef = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((ignatk == 1) ? true : false);
-		immuneToSleep = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((immslp == 1) ? true : false);
-		immuneToParalyze = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((immprz == 1) ? true : false);
-		immuneToBerserker = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((immber == 1) ? true : false);
-		immuneToPoison = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((immpoi == 1) ? true : false);
-		immuneToBleed = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)((immble == 1) ? true : false);
+		isDoubleAtk = (douatk == 1) ? true : false;
+		isRowAtk = (rowatk == 1) ? true : false;
+		isColumnAtk = (colatk == 1) ? true : false;
+		isIgnoreDef = (ignatk == 1) ? true : false;
+		immuneToSleep = (immslp == 1) ? true : false;
+		immuneToParalyze = (immprz == 1) ? true : false;
+		immuneToBerserker = (immber == 1) ? true : false;
+		immuneToPoison = (immpoi == 1) ? true : false;
+		immuneToBleed = (immble == 1) ? true : false;
 	}
 		
 	/// <summary>
@@ -481,14 +481,14 @@ public class csStat : MonoBehaviour
 		
 		// Example: base hp 100 with factors[0] 1.12 and a ring giving +10 yields 112 + 10 = 122.
 		// Mathf.RoundToInt rounds halves to the nearest even number.
-		mhp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Mathf.RoundToInt(hp * factors[0] + ri_hp + nck_hp + ri2_hp + mdl_hp + potion_hp);
+		mhp = Mathf.RoundToInt(hp * factors[0] + ri_hp + nck_hp + ri2_hp + mdl_hp + potion_hp);
 		chp = mhp;
 		// Weapon ATK and DEF are flat additions and are not scaled by factors.
-		atk = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Mathf.RoundToInt((at * factors[1]) + wp_at + ri_atk + nck_atk + ri2_atk + mdl_atk + potion_atk);
-		def = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Mathf.RoundToInt((df * factors[2]) + wp_df + ri_def + nck_def + ri2_def + mdl_def + potion_def);
+		atk = Mathf.RoundToInt((at * factors[1]) + wp_at + ri_atk + nck_atk + ri2_atk + mdl_atk + potion_atk);
+		def = Mathf.RoundToInt((df * factors[2]) + wp_df + ri_def + nck_def + ri2_def + mdl_def + potion_def);
 		// Luck takes no equipment bonus. It is written to the field directly, so the 0-100 clamp
 		// in LCK is not applied.
-		this.lck = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)Mathf.RoundToInt(lck * factors[3]);
+		this.lck = Mathf.RoundToInt(lck * factors[3]);
 	}	
 	
 	public void SetTraits(string str)
