@@ -8,13 +8,11 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class csData : MonoBehaviour {
     /// <summary>
-    /// Slot count for skills. DiscoverSkill uses it as the slot for class 69. GetTraitString also
-    /// uses it as the number 34 in armor penetration text.
+    /// The last skill slot (slots run 0..34). DiscoverSkill uses it as the slot for class 69.
     /// </summary>
     private const int kindOfSkill = 34;
     /// <summary>
-    /// GetTraitString reuses this as the number 50, so changing it also changes the Korean luck
-    /// text for traits 51..55.
+    /// The level cap of an ordinary unit; class -1 units go 10 levels further.
     /// </summary>
     private const int maxULevel = 50;
     private const float maxLimitTime = 0.501f;
@@ -1515,8 +1513,8 @@ public class csData : MonoBehaviour {
                 }
                 else if (trait[i] >= 131 && trait[i] < 136)
                 {
-                    // kindOfSkill is 34 here. Example: code 132 gives "armor penetration + 36".
-                    strs[i] = "armor penetration + " + (kindOfSkill + 1 * (trait[i] - 130)).ToString();
+                    // Example: code 132 gives "armor penetration + 36".
+                    strs[i] = "armor penetration + " + (34 + 1 * (trait[i] - 130)).ToString();
                 }
                 else if (trait[i] >= 136 && trait[i] < 141)
                 {
@@ -1598,9 +1596,7 @@ public class csData : MonoBehaviour {
                 }
                 else if (trait[i] >= 51 && trait[i] < 56)
                 {
-                    // maxULevel is 50, so this matches the English branch. Example: code 52 gives
-                    // "행운 + 7%".
-                    strs[i] = "행운 + " + (5 + 1 * (trait[i] - maxULevel)).ToString() + "%";
+                    strs[i] = "행운 + " + (5 + 1 * (trait[i] - 50)).ToString() + "%";
                 }
                 else if (trait[i] >= 56 && trait[i] < 61)
                 {
@@ -1664,7 +1660,7 @@ public class csData : MonoBehaviour {
                 }
                 else if (trait[i] >= 131 && trait[i] < 136)
                 {
-                    strs[i] = "방어 관통 + " + (kindOfSkill + 1 * (trait[i] - 130)).ToString();
+                    strs[i] = "방어 관통 + " + (34 + 1 * (trait[i] - 130)).ToString();
                 }
                 else if (trait[i] >= 136 && trait[i] < 141)
                 {
