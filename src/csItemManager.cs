@@ -558,7 +558,7 @@ public class csItemManager : MonoBehaviour {
 						// adding color format %
 						//	~~~~~~~~~~~~~
 						if (i == 0) {
-							// Language index 0 gets English labels; any other language falls back
+							// English gets English labels; any other language falls back
 							// to Korean.
 							attrib += Linguist.instance.currentLanguage == LanguageUID.ENGLISH ?
 								"[58FA58]hp+" + stats[i] + "[-] " : "[58FA58]체력+" + stats[i] + "[-] ";

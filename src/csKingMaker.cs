@@ -23,9 +23,9 @@ public class csKingMaker : MonoBehaviour
     /// <summary>
     /// 유닛의 스프라이트 이름 설정.
     /// </summary>
-    public void SetUnitSprite(int a)
+    public void SetUnitSprite(int cls)
     {
-        objSpr.spriteName = csWords.clsStr + a;
+        objSpr.spriteName = csWords.clsStr + cls;
     }
 
     /// <summary>

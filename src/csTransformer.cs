@@ -51,33 +51,33 @@ public class csTransformer : MonoBehaviour
     /// <summary>
     /// 시트 기본 세팅. -1이면 유닛, 1이면 무기.
     /// </summary>
-    /// <param name="a"></param>
-    public void SetState(int a)
+    /// <param name="trans"></param>
+    public void SetState(int trans)
     {
-        state = a;
+        state = trans;
     }
 
     /// <summary>
     /// 무기의 스프라이트 이름 설정. 인덱스 순서 0이 자신, 1이 대상.
     /// </summary>
-    /// <param name="a"></param>
-    public void SetWeaponSprite(int a, int b)
+    /// <param name="own"></param>
+    public void SetWeaponSprite(int own, int target)
     {
-        sprID = a;
-        objSprs[0].spriteName = csWords.wpnStr + a;
-        objSprs[1].spriteName = csWords.wpnStr + b;
+        sprID = own;
+        objSprs[0].spriteName = csWords.wpnStr + own;
+        objSprs[1].spriteName = csWords.wpnStr + target;
     }
 
     /// <summary>
     /// 유닛의 스프라이트 이름 설정. 인덱스 순서 0이 자신, 1이 대상.
     /// </summary>
-    /// <param name="a"></param>
-    public void SetUnitSprite(int a, int b)
+    /// <param name="own"></param>
+    public void SetUnitSprite(int own, int target)
     {
-        sprID = a;
-        objSprs[0].spriteName = csWords.clsStr + a;
+        sprID = own;
+        objSprs[0].spriteName = csWords.clsStr + own;
         // A target id of -1 shows an empty slot instead of a class sprite.
-        objSprs[1].spriteName = b == -1 ? "empty" : csWords.clsStr + b;
+        objSprs[1].spriteName = target == -1 ? "empty" : csWords.clsStr + target;
     }
 
     /// <summary>
@@ -601,27 +601,27 @@ public class csTransformer : MonoBehaviour
         }
         // Random.Range on floats can return 1.0. That value falls in the top band, like 0.9 and
         // above.
-        float a = Random.Range(0f, 1f);
+        float rate = Random.Range(0f, 1f);
 
         // Bands are a 25% chance of "bad", 65% of "good" and 10% of "perfect". LCKIncremnet and
         // GetWeaponUpgradeChance use the same split.
-        if (a < 0.25f)
+        if (rate < 0.25f)
         {
             mercSc.SetResultLabel(fct, Color.red, "bad");
-            a = 0.85f;
+            rate = 0.85f;
         }
-        else if (a < 0.9f)
+        else if (rate < 0.9f)
         {
             mercSc.SetResultLabel(fct, Color.green, "good");
-            a = 0.9f;
+            rate = 0.9f;
         }
         else
         {
             mercSc.SetResultLabel(fct, Color.yellow, "perfect");
-            a = 0.95f;
+            rate = 0.95f;
         }
 
-        return a;
+        return rate;
     }
 
     int LCKIncremnet(bool bless)
@@ -631,130 +631,130 @@ public class csTransformer : MonoBehaviour
             mercSc.SetResultLabel(3, Color.yellow, "perfect");
             return 5;
         }
-        float a = Random.Range(0f, 1f);
+        float rate = Random.Range(0f, 1f);
 
-        if (a < 0.25f)
+        if (rate < 0.25f)
         {
             mercSc.SetResultLabel(3, Color.red, "bad");
-            a = 3;
+            rate = 3;
         }
-        else if (a < 0.9f)
+        else if (rate < 0.9f)
         {
             mercSc.SetResultLabel(3, Color.green, "good");
-            a = 4;
+            rate = 4;
         }
         else
         {
             mercSc.SetResultLabel(3, Color.yellow, "perfect");
-            a = 5;
+            rate = 5;
         }
 
-        return (int)a;
+        return (int)rate;
     }
 
     int GetClassPromoted()
     {
         // sprID holds the current class id here. SetUnitSprite stores the unit's own sprite index
         // in it. Negative ids are returned unchanged. Any id not matched below returns 0.
-        int yui = sprID;
-        if (yui < 0)
+        int cls = sprID;
+        if (cls < 0)
         {
-            return yui;
+            return cls;
         }
         int head = 0;
         // From class 0 or 10 and above, the tree branches two ways. Classes 20..23 have a single
         // successor, id + 10.
-        if (yui == 0)
+        if (cls == 0)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 10 : 11;
-            return yui;
+            cls = head == 0 ? 10 : 11;
+            return cls;
         }
-        if (yui == 10)
+        if (cls == 10)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 20 : 21;
-            return yui;
+            cls = head == 0 ? 20 : 21;
+            return cls;
         }
-        if (yui == 11)
+        if (cls == 11)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 22 : 23;
-            return yui;
+            cls = head == 0 ? 22 : 23;
+            return cls;
         }
-        if (yui == 20 || yui == 21 || yui == 22 || yui == 23)
+        if (cls == 20 || cls == 21 || cls == 22 || cls == 23)
         {
-            return yui += 10;
+            return cls += 10;
         }
-        if (yui == 30)
-        {
-            head = Random.Range(0, 2);
-            yui = head == 0 ? 40 : 41;
-            return yui;
-        }
-        if (yui == 31)
+        if (cls == 30)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 42 : 43;
-            return yui;
+            cls = head == 0 ? 40 : 41;
+            return cls;
         }
-        if (yui == 32)
+        if (cls == 31)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 44 : 45;
-            return yui;
+            cls = head == 0 ? 42 : 43;
+            return cls;
         }
-        if (yui == 33)
+        if (cls == 32)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 46 : 47;
-            return yui;
+            cls = head == 0 ? 44 : 45;
+            return cls;
         }
-        if (yui == 40)
+        if (cls == 33)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 50 : 51;
-            return yui;
+            cls = head == 0 ? 46 : 47;
+            return cls;
         }
-        if (yui == 41)
+        if (cls == 40)
+        {
+            head = Random.Range(0, 2);
+            cls = head == 0 ? 50 : 51;
+            return cls;
+        }
+        if (cls == 41)
         {
             // Adding 11..13 to 41 gives classes 52..54. Other ranged branches work the same way:
             // 42 gives 55..57, 45 gives 62..64, 46 gives 65..67.
             head = Random.Range(11, 14);
-            return yui += head;
+            return cls += head;
         }
-        if (yui == 42)
+        if (cls == 42)
         {
             head =  Random.Range(13, 16);
-            return yui += head;
+            return cls += head;
         }
-        if (yui == 43)
+        if (cls == 43)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 58 : 59;
-            return yui;
+            cls = head == 0 ? 58 : 59;
+            return cls;
         }
-        if (yui == 44)
+        if (cls == 44)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 60 : 61;
-            return yui;
+            cls = head == 0 ? 60 : 61;
+            return cls;
         }
-        if (yui == 45)
+        if (cls == 45)
         {
             head = Random.Range(17, 20);
-            return yui += head;
+            return cls += head;
         }
-        if (yui == 46)
+        if (cls == 46)
         {
             head = Random.Range(19, 22);
-            return yui += head;
+            return cls += head;
         }
-        if (yui == 47)
+        if (cls == 47)
         {
             head = Random.Range(0, 2);
-            yui = head == 0 ? 68 : 69;
-            return yui;
+            cls = head == 0 ? 68 : 69;
+            return cls;
         }
 
         return 0;
@@ -776,25 +776,25 @@ public class csTransformer : MonoBehaviour
             mercSc.SetResultLabel(fct, Color.red, "bad");
             return 1;
         }
-        float a = Random.Range(0f, 1f);
+        float rate = Random.Range(0f, 1f);
 
-        if (a < 0.25f)
+        if (rate < 0.25f)
         {
             mercSc.SetResultLabel(fct, Color.red, "bad");
-            a = 1.0f;
+            rate = 1.0f;
         }
-        else if (a < 0.9f)
+        else if (rate < 0.9f)
         {
             mercSc.SetResultLabel(fct, Color.green, "good");
-            a = 1.10f;
+            rate = 1.10f;
         }
         else
         {
             mercSc.SetResultLabel(fct, Color.yellow, "perfect");
-            a = 1.20f;
+            rate = 1.20f;
         }
 
-        return a;
+        return rate;
     }
 
 }
