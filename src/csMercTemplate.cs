@@ -25,9 +25,9 @@ public class csMercTemplate : MonoBehaviour
 	private int neckhp;
 	private int neckatk;
 	private int neckdef;
-	private int bookhp;
-	private int bookatk;
-	private int bookdef;
+	private int ring2hp;
+	private int ring2atk;
+	private int ring2def;
 	private int medahp;
 	private int medaatk;
 	private int medadef;
@@ -37,7 +37,7 @@ public class csMercTemplate : MonoBehaviour
 
 	private string ringTrait;
 	private string neckTrait;
-	private string bookTrait;
+	private string ring2Trait;
 	private string medaTrait;
 	private string potiTrait;
 
@@ -102,11 +102,11 @@ public class csMercTemplate : MonoBehaviour
 	public int GetLevel(){ return int.Parse(lvLbl.text.Split('.')[1]); }
 
 	//Equipmen 설정----------------------------------------------------------
-	public void SetEquipmentStat(int ringid, int neckid, int bookid, int medalid, int potionid)
+	public void SetEquipmentStat(int ringid, int neckid, int ring2id, int medalid, int potionid)
 	{
 		SetRing(ringid);
 		SetNecklace(neckid);
-		SetRing2(bookid);
+		SetRing2(ring2id);
 		SetMedal(medalid);
 		SetPotion(potionid);
 	}
@@ -118,7 +118,7 @@ public class csMercTemplate : MonoBehaviour
 		string ts = csData.Inst.GetString(csWords.TRAIT + essentialID); //예: 첫번째 개별 트레이트가 1 이면 1/ 
 		ts += ts == string.Empty? ringTrait : "/" + ringTrait;
 		ts += ts == string.Empty? neckTrait : "/" + neckTrait;
-		ts += ts == string.Empty? bookTrait : "/" + bookTrait;
+		ts += ts == string.Empty? ring2Trait : "/" + ring2Trait;
 		ts += ts == string.Empty? medaTrait : "/" + medaTrait;
 		ts += ts == string.Empty? potiTrait : "/" + potiTrait;
 
@@ -156,14 +156,14 @@ public class csMercTemplate : MonoBehaviour
 	//퍼센트를 곱했고. atk는 wpatk 더한값
 	public void SetDisplay()
 	{
-		string s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]hp[-] : " + (mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp).ToString("0") :
-				"[FFFF00]체력[-] : " + (mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp).ToString("0");
+		string s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]hp[-] : " + (mhp * factors[0] + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0") :
+				"[FFFF00]체력[-] : " + (mhp * factors[0] + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0");
 		hpLbl.text = s;
-		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]atk[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0") :
-				"[FFFF00]공격[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0");
+		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]atk[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0") :
+				"[FFFF00]공격[-] : " + (atk * factors[1] + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0");
 		atkLbl.text = s;
-		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]def[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0") :
-				"[FFFF00]방어[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0");
+		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]def[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0") :
+				"[FFFF00]방어[-] : " + (def * factors[2] + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0");
 		defLbl.text = s;
 		s = Linguist.instance.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]lck[-] : " + (lck * factors[3]).ToString("0") :
 				"[FFFF00]행운[-] : " + (lck * factors[3]).ToString("0");
@@ -231,9 +231,9 @@ public class csMercTemplate : MonoBehaviour
 	public float[] GetDisplayedStats()
 	{
 		float[] s = new float[6] {
-			mhp * factors[0] + ringhp + neckhp + bookhp + medahp + potihp,
-			atk * factors[1] + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk,
-			def * factors[2] + wpdef + ringdef + neckdef + bookdef + medadef + potidef,
+			mhp * factors[0] + ringhp + neckhp + ring2hp + medahp + potihp,
+			atk * factors[1] + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk,
+			def * factors[2] + wpdef + ringdef + neckdef + ring2def + medadef + potidef,
 			lck * factors[3],
 				 wpatk,
 				 wpdef
@@ -296,7 +296,7 @@ public class csMercTemplate : MonoBehaviour
 	
 	public void SetRing2(int id){
 		string[] iStat = csData.Inst.GetItemStat(id);
-		bookhp = int.Parse(iStat[0]); bookatk = int.Parse(iStat[1]); bookdef = int.Parse(iStat[2]); bookTrait = iStat[3];
+		ring2hp = int.Parse(iStat[0]); ring2atk = int.Parse(iStat[1]); ring2def = int.Parse(iStat[2]); ring2Trait = iStat[3];
 	}
 	
 	public void SetMedal(int id){

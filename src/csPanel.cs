@@ -50,9 +50,9 @@ public class csPanel : MonoBehaviour
 			GetPlayerBlocks(ucList);
 			
 			unitIcons[a].gameObject.SetActive(true);
-			unitIcons[a].spriteName = "ch_" + playerScs[0].classID;
+			unitIcons[a].spriteName = csWords.clsStr + playerScs[0].classID;
 			unitIcons[b].gameObject.SetActive(true);
-			unitIcons[b].spriteName = "ch_" + playerScs[1].classID;
+			unitIcons[b].spriteName = csWords.clsStr + playerScs[1].classID;
 
 			if(a < 1){
 				unitIcons[a+2].gameObject.SetActive(false);
@@ -65,7 +65,7 @@ public class csPanel : MonoBehaviour
 			playerScs = ucList;
 
 			unitIcons[a].gameObject.SetActive(true);
-			unitIcons[a].spriteName = "ch_" + playerScs[0].classID;
+			unitIcons[a].spriteName = csWords.clsStr + playerScs[0].classID;
 			unitIcons[b].gameObject.SetActive(false);
 			
 			if(a < 1){
