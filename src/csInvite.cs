@@ -15,8 +15,8 @@ public class csInvite : MonoBehaviour {
             int id = csData.Inst.GetInt(csWords.LOCATION + i);
             if (id > 0)
             {
-                int strender = csData.Inst.GetInt(csWords.CLASS + id);
-                playerAni.Play(strender + csWords.ani);
+                int cls = csData.Inst.GetInt(csWords.CLASS + id);
+                playerAni.Play(cls + csWords.ani);
                 break;
             }
         }
