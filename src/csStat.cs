@@ -498,165 +498,165 @@ public class csStat : MonoBehaviour
 		
 		string[] s = str.Split(new char[1] {'/'});
 		
-		int[] i = new int[s.Length];
-		for(int n=0; n<i.Length; n++)
+		int[] codes = new int[s.Length];
+		for(int n=0; n<codes.Length; n++)
 		{
-			i[n] = int.Parse(s[n]);
+			codes[n] = int.Parse(s[n]);
 		}
 		
 		// Every trait code is parsed as an int, so a piece that is not a number makes int.Parse
 		// throw before this point.
-		if(i == null || i.Length == 0) return;
+		if(codes == null || codes.Length == 0) return;
 		
 		
 		// Codes run in groups of five for each stat and tier. The tier sets the base value and the
 		// position within the group adds a small step. Codes outside 1-175 are ignored.
-		for(int n=0; n<i.Length; n++)
+		for(int n=0; n<codes.Length; n++)
 		{
-			if(i[n] >= 1 && i[n] < 6)
+			if(codes[n] >= 1 && codes[n] < 6)
 			{
 				// Example: code 3 adds 0.09 + 0.03 = 0.12 to the HP multiplier.
-				factors[0] += 0.09f + 0.01f * i[n];
+				factors[0] += 0.09f + 0.01f * codes[n];
 			}
-			else if(i[n] >= 6 && i[n] < 11)
+			else if(codes[n] >= 6 && codes[n] < 11)
 			{
-				factors[1] += 0.09f + 0.01f * (i[n]-5);
+				factors[1] += 0.09f + 0.01f * (codes[n]-5);
 			}
-			else if(i[n] >= 11 && i[n] < 16)
+			else if(codes[n] >= 11 && codes[n] < 16)
 			{
-				factors[2] += 0.09f + 0.01f * (i[n]-10);
+				factors[2] += 0.09f + 0.01f * (codes[n]-10);
 			}
-			else if(i[n] >= 16 && i[n] < 21)
+			else if(codes[n] >= 16 && codes[n] < 21)
 			{
 				// The lowest luck tier has no base value. Code 18 adds only 0.03.
-				factors[3] += 0.01f * (i[n]-15);
+				factors[3] += 0.01f * (codes[n]-15);
 			}
-			else if(i[n] >= 21 && i[n] < 26)
+			else if(codes[n] >= 21 && codes[n] < 26)
 			{
-				criDmg += 0.09f + 0.01f * (i[n]-20);
+				criDmg += 0.09f + 0.01f * (codes[n]-20);
 			}
-			else if(i[n] >= 26 && i[n] < 31)
+			else if(codes[n] >= 26 && codes[n] < 31)
 			{
 				// Example: code 28 adds 4 + 3 = 7 armour penetration.
-				armorPenet += 4 + (i[n]-25);
+				armorPenet += 4 + (codes[n]-25);
 			}
-			else if(i[n] >= 31 && i[n] < 36)
+			else if(codes[n] >= 31 && codes[n] < 36)
 			{
-				reduceDmg += 0.01f * (i[n] - 30);
+				reduceDmg += 0.01f * (codes[n] - 30);
 			}
-			else if(i[n] >= 36 && i[n] < 41)
+			else if(codes[n] >= 36 && codes[n] < 41)
 			{
-				factors[0] += 0.14f + 0.01f * (i[n]-35);
+				factors[0] += 0.14f + 0.01f * (codes[n]-35);
 			}
-			else if(i[n] >= 41 && i[n] < 46)
+			else if(codes[n] >= 41 && codes[n] < 46)
 			{
-				factors[1] += 0.14f + 0.01f * (i[n]-40);
+				factors[1] += 0.14f + 0.01f * (codes[n]-40);
 			}
-			else if(i[n] >= 46 && i[n] < 51)
+			else if(codes[n] >= 46 && codes[n] < 51)
 			{
-				factors[2] += 0.14f + 0.01f * (i[n]-45);
+				factors[2] += 0.14f + 0.01f * (codes[n]-45);
 			}
-			else if(i[n] >= 51 && i[n] < 56)
+			else if(codes[n] >= 51 && codes[n] < 56)
 			{
-				factors[3] += 0.05f + 0.01f * (i[n]-50);
+				factors[3] += 0.05f + 0.01f * (codes[n]-50);
 			}
-			else if(i[n] >= 56 && i[n] < 61)
+			else if(codes[n] >= 56 && codes[n] < 61)
 			{
-				criDmg += 0.14f + 0.01f * (i[n]-55);
+				criDmg += 0.14f + 0.01f * (codes[n]-55);
 			}
-			else if(i[n] >= 61 && i[n] < 66)
+			else if(codes[n] >= 61 && codes[n] < 66)
 			{
-				armorPenet += 14 + (i[n]-60);
+				armorPenet += 14 + (codes[n]-60);
 			}
-			else if(i[n] >= 66 && i[n] < 71)
+			else if(codes[n] >= 66 && codes[n] < 71)
 			{
-				reduceDmg += 0.05f + 0.01f * (i[n] - 65);
+				reduceDmg += 0.05f + 0.01f * (codes[n] - 65);
 			}
-			else if(i[n] >= 71 && i[n] < 76)
+			else if(codes[n] >= 71 && codes[n] < 76)
 			{
-				factors[0] += 0.19f + 0.01f * (i[n]-70);
+				factors[0] += 0.19f + 0.01f * (codes[n]-70);
 			}
-			else if(i[n] >= 76 && i[n] < 81)
+			else if(codes[n] >= 76 && codes[n] < 81)
 			{
-				factors[1] += 0.19f + 0.01f * (i[n]-75);
+				factors[1] += 0.19f + 0.01f * (codes[n]-75);
 			}
-			else if(i[n] >= 81 && i[n] < 86)
+			else if(codes[n] >= 81 && codes[n] < 86)
 			{
-				factors[2] += 0.19f + 0.01f * (i[n]-80);
+				factors[2] += 0.19f + 0.01f * (codes[n]-80);
 			}
-			else if(i[n] >= 86 && i[n] < 91)
+			else if(codes[n] >= 86 && codes[n] < 91)
 			{
-				factors[3] += 0.1f + 0.01f * (i[n]-85);
+				factors[3] += 0.1f + 0.01f * (codes[n]-85);
 			}
-			else if(i[n] >= 91 && i[n] < 96)
+			else if(codes[n] >= 91 && codes[n] < 96)
 			{
-				criDmg += 0.19f + 0.01f * (i[n]-90);
+				criDmg += 0.19f + 0.01f * (codes[n]-90);
 			}
-			else if(i[n] >= 96 && i[n] < 101)
+			else if(codes[n] >= 96 && codes[n] < 101)
 			{
-				armorPenet += 24 + (i[n]-95);
+				armorPenet += 24 + (codes[n]-95);
 			}
-			else if(i[n] >= 101 && i[n] < 106)
+			else if(codes[n] >= 101 && codes[n] < 106)
 			{
-				reduceDmg += 0.1f + 0.01f * (i[n] - 100);
+				reduceDmg += 0.1f + 0.01f * (codes[n] - 100);
 			}
-			else if(i[n] >= 106 && i[n] < 111)
+			else if(codes[n] >= 106 && codes[n] < 111)
 			{
-				factors[0] += 0.24f + 0.01f * (i[n]-105);
+				factors[0] += 0.24f + 0.01f * (codes[n]-105);
 			}
-			else if(i[n] >= 111 && i[n] < 116)
+			else if(codes[n] >= 111 && codes[n] < 116)
 			{
-				factors[1] += 0.24f + 0.01f * (i[n]-110);
+				factors[1] += 0.24f + 0.01f * (codes[n]-110);
 			}
-			else if(i[n] >= 116 && i[n] < 121)
+			else if(codes[n] >= 116 && codes[n] < 121)
 			{
-				factors[2] += 0.24f + 0.01f * (i[n]-115);
+				factors[2] += 0.24f + 0.01f * (codes[n]-115);
 			}
-			else if(i[n] >= 121 && i[n] < 126)
+			else if(codes[n] >= 121 && codes[n] < 126)
 			{
-				factors[3] += 0.15f + 0.01f * (i[n]-120);
+				factors[3] += 0.15f + 0.01f * (codes[n]-120);
 			}
-			else if(i[n] >= 126 && i[n] < 131)
+			else if(codes[n] >= 126 && codes[n] < 131)
 			{
 				// The step here is 0.06, not 0.01. Code 128 adds 0.24 + 0.18 = 0.42.
-				criDmg += 0.24f + 0.06f * (i[n]-125);
+				criDmg += 0.24f + 0.06f * (codes[n]-125);
 			}
-			else if(i[n] >= 131 && i[n] < 136)
+			else if(codes[n] >= 131 && codes[n] < 136)
 			{
-				armorPenet += 34 + (i[n]-130);
+				armorPenet += 34 + (codes[n]-130);
 			}
-			else if(i[n] >= 136 && i[n] < 141)
+			else if(codes[n] >= 136 && codes[n] < 141)
 			{
-				reduceDmg += 0.15f + 0.01f * (i[n] - 135);
+				reduceDmg += 0.15f + 0.01f * (codes[n] - 135);
 			}
-			else if(i[n] >= 141 && i[n] < 146)
+			else if(codes[n] >= 141 && codes[n] < 146)
 			{
-				factors[0] += 0.29f + 0.01f * (i[n]-140);
+				factors[0] += 0.29f + 0.01f * (codes[n]-140);
 			}
-			else if(i[n] >= 146 && i[n] < 151)
+			else if(codes[n] >= 146 && codes[n] < 151)
 			{
-				factors[1] += 0.29f + 0.01f * (i[n]-145);
+				factors[1] += 0.29f + 0.01f * (codes[n]-145);
 			}
-			else if(i[n] >= 151 && i[n] < 156)
+			else if(codes[n] >= 151 && codes[n] < 156)
 			{
-				factors[2] += 0.29f + 0.01f * (i[n]-150);
+				factors[2] += 0.29f + 0.01f * (codes[n]-150);
 			}
-			else if(i[n] >= 156 && i[n] < 161)
+			else if(codes[n] >= 156 && codes[n] < 161)
 			{
-				factors[3] += 0.2f + 0.01f * (i[n]-155);
+				factors[3] += 0.2f + 0.01f * (codes[n]-155);
 			}
-			else if(i[n] >= 161 && i[n] < 166)
+			else if(codes[n] >= 161 && codes[n] < 166)
 			{
 				// The step here is 0.06, the same as the tier above.
-				criDmg += 0.29f + 0.06f * (i[n]-160);
+				criDmg += 0.29f + 0.06f * (codes[n]-160);
 			}
-			else if(i[n] >= 166 && i[n] < 171)
+			else if(codes[n] >= 166 && codes[n] < 171)
 			{
-				armorPenet += 44 + (i[n]-165);
+				armorPenet += 44 + (codes[n]-165);
 			}
-			else if(i[n] >= 171 && i[n] < 176)
+			else if(codes[n] >= 171 && codes[n] < 176)
 			{
-				reduceDmg += 0.2f + 0.01f * (i[n] - 170);
+				reduceDmg += 0.2f + 0.01f * (codes[n] - 170);
 			}
 			
 		}
@@ -669,17 +669,17 @@ public class csStat : MonoBehaviour
 		
 		string[] s = str.Split(new char[1] {'/'});
 		
-		int[] i = new int[s.Length];
-		for(int n=0; n<i.Length; n++)
+		int[] codes = new int[s.Length];
+		for(int n=0; n<codes.Length; n++)
 		{
-			i[n] = int.Parse(s[n]);
+			codes[n] = int.Parse(s[n]);
 		}
 		
-		for(int j=0; j<i.Length; j++)
+		for(int j=0; j<codes.Length; j++)
 		{		
 			// Codes that are not listed, and codes 31 and 40, have no effect. Repeated codes
 			// stack, except for the flag codes.
-			switch(i[j])
+			switch(codes[j])
 			{
 			case 1:
 				addDmgRate += 0.01f;
