@@ -20,7 +20,7 @@ public class csObjectPool : MonoBehaviour
 	public static csObjectPool Inst{
 		get{
 			if(inst == null){
-				inst = FindObjectOfType<csObjectPool>() as csObjectPool;
+				inst = FindObjectOfType<csObjectPool>();
 			}
 			return inst;
 		} 
@@ -30,7 +30,7 @@ public class csObjectPool : MonoBehaviour
 	{
 		for(int j=0 ; j<poolList[1].pooledAmount ; j++){	//몬스터
 			GameObject objs = (GameObject)Instantiate(poolList[1].pooledObject);
-			poolList[1].pooledObjects.Add(objs.transform as Transform);
+			poolList[1].pooledObjects.Add(objs.transform);
 			poolList[1].pooledObjects[j].gameObject.SetActive(false);
 		}
 	}
@@ -45,7 +45,7 @@ public class csObjectPool : MonoBehaviour
 
 		if(poolList[num].willGrow){
 			GameObject objs = (GameObject)Instantiate(poolList[num].pooledObject);
-			poolList[num].pooledObjects.Add(objs.transform as Transform);
+			poolList[num].pooledObjects.Add(objs.transform);
 			return objs.transform;
 		}
 		
@@ -62,7 +62,7 @@ public class csObjectPool : MonoBehaviour
 		
 		if(skill.willGrow){
 			GameObject objs = (GameObject)Instantiate(skill.pooledObject);
-			skill.pooledObjects.Add(objs.transform as Transform);
+			skill.pooledObjects.Add(objs.transform);
 			return objs.transform;
 		}
 
